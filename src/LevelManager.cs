@@ -1,0 +1,72 @@
+using System;
+using DG.Tweening;
+using UnityEngine;
+
+public class LevelManager : MonoBehaviour
+{
+    public static LevelManager Insatnce;
+
+    GameObject curLv;
+
+    void Awake()
+    {
+        Insatnce = this;
+    }
+
+    public void LoadLevel(int lv)
+    {
+        KillLevel();
+
+        // Past level 100, a stored level id is replayed, or a random one from 1 to 99 when none is
+        // stored.
+        if (lv > 100)
+        {
+            lv = PrefsUtils.CurrentLevelId == 0 ? UnityEngine.Random.Range(1, 100) : PrefsUtils.CurrentLevelId;
+        }
+
+        int mode = PlayerPrefs.GetInt("mode_level", 0);
+
+        GameObject o2 = null;
+
+        if (mode == 0)
+        {
+            o2 = Resources.Load<GameObject>("Level/easy/Level_" + lv);
+        }
+        else if (mode == 1) {
+            o2 = Resources.Load<GameObject>("Level/medium/Level_" + lv);
+        }
+        else if (mode == 2) {
+            o2 = Resources.Load<GameObject>("Level/hard/Level_" + lv);
+        }
+        else
+        {
+            o2 = Resources.Load<GameObject>("Level/levelpkg/Level_" + lv);
+        }
+
+        // If the mode's prefab is missing, it falls back to the shared Level folder with the
+        // stored or a random id. This loops until one loads, so a stored id with no prefab never
+        // ends.
+        while (o2 == null)
+        {
+            lv = PrefsUtils.CurrentLevelId == 0 ? UnityEngine.Random.Range(1, 100) : PrefsUtils.CurrentLevelId;
+            o2 = Resources.Load<GameObject>("Level/Level_" + lv);
+        }
+
+        // The id actually loaded is stored, so later loads past 100 repeat the same level.
+        PrefsUtils.CurrentLevelId = lv;
+
+        curLv = Instantiate(o2);
+        SingletonScreen<PlayScreen>.Instance.UpdateLevel();
+    }
+
+    public void KillLevel()
+    {
+        Singleton<FadeScreen>.Instance.Show();
+        if (curLv != null)
+        {
+            // Deactivated first because Destroy takes effect only at the end of the frame.
+            curLv.gameObject.SetActive(false);
+            Destroy(curLv);
+        }
+    }
+}
