@@ -317,7 +317,7 @@ public class Character : MonoBehaviour
     }
 
 
-    public void SetDir(MoveDir dir, float next, float delay = 0.05f)
+    public void SetDir(MoveDir dir, float next = 0, float delay = 0.05f)
     {
         if (isDie)
             return;

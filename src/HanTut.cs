@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Lean.Touch;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Tutorial hand; instances are shared in a static list sorted by order, and the head of the list

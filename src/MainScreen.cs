@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using OnlineGift;
 using Quest;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using selnero.sdk;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using selnero.sdk;
 using UnityEngine.Events;
-using UnityEngine.Assertions.Must;
 using System.Runtime.ExceptionServices;
 
 /// <summary>

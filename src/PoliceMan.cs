@@ -196,8 +196,8 @@ public class PoliceMan : BaseEnemy
             if (IsAttack(other.transform))
             {
                 PauseMove();
-                // Shoot is an iterator, so calling it without StartCoroutine runs nothing.
-                Shoot();
+                // Shoot runs as a coroutine: after 1 s the patrol resumes.
+                StartCoroutine(Shoot());
             }
         }
     }

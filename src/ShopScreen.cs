@@ -326,15 +326,15 @@ public class ShopScreen : SingletonScreen<ShopScreen>
 
         if (typemoney==0)
         {
-            // Purchases the plain SKU, not its "sale" variant, and refreshes the balance whatever
-            // the callback reports.
-            InappHelper.Instance.BuyPackage(skumoney[idxpack], (PurchaseCallback callback) => {
+            // Purchases the "sale" SKU, whose price and amount the cell shows, and refreshes the
+            // balance whatever the callback reports.
+            InappHelper.Instance.BuyPackage(skumoney[idxpack] + "sale", (PurchaseCallback callback) => {
                 moneyCtr.updateMoney();
             });
         }
         else if(typemoney==1)
         {
-            InappHelper.Instance.BuyPackage(skugem[idxpack], (PurchaseCallback callback) => {
+            InappHelper.Instance.BuyPackage(skugem[idxpack] + "sale", (PurchaseCallback callback) => {
                 moneyCtr.updateMoney();
             });
         }

@@ -111,10 +111,10 @@ public enum SkinType
     Hair = 1,
     Shoes = 2,
     /// <summary>
-    /// Earing is 3 and Bag is 4 by implicit numbering; these values are cast to int as save keys,
+    /// Bag is 3 and Earing is 4 by implicit numbering; these values are cast to int as save keys,
     /// so reordering the members would change them.
     /// </summary>
-    Earing,
     Bag,
+    Earing,
     Null,
 }

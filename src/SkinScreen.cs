@@ -229,15 +229,14 @@ public class SkinScreen : SingletonScreen<SkinScreen>
             item.Find("btBuy").Find("Text").GetComponent<Text>().text = skin.price.ToString("n0");
         }
 
-        // This runs on every call, including refreshes. Each refresh adds another listener to bg,
-        // so a tap on the background calls onclickItem once per refresh.
-        item.Find("bg").GetComponent<Button>().onClick.AddListener(() =>
-        {
-            onclickItem(skin, idxpack);
-        });
         item.Find("pkg").GetComponent<Image>().sprite = skin.Spritehumbnail;
+        // Listeners are added only on the first call, so a refresh does not add them again.
         if (isInit)
         {
+            item.Find("bg").GetComponent<Button>().onClick.AddListener(() =>
+            {
+                onclickItem(skin, idxpack);
+            });
             item.Find("btuse").GetComponent<Button>().onClick.AddListener(() =>
             {
                 onclickUse(skin, idxpack);

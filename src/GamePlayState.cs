@@ -1,0 +1,7 @@
+public enum GamePlayState
+{
+    None,
+    Play,
+    Win,
+    Lose,
+}
