@@ -230,7 +230,6 @@ public class SkinScreen : SingletonScreen<SkinScreen>
         }
 
         item.Find("pkg").GetComponent<Image>().sprite = skin.Spritehumbnail;
-        // Listeners are added only on the first call, so a refresh does not add them again.
         if (isInit)
         {
             item.Find("bg").GetComponent<Button>().onClick.AddListener(() =>

@@ -48,7 +48,8 @@ public static class GameScene
         cutter.linedraw = lineGo.AddComponent<LineRenderer>();
 
         GameObject fx = Engine.NewPrefab("cutFX");
-        fx.AddComponent<ParticleSystem>().main.duration = 0.5f;
+        ParticleSystem.MainModule fxMain = fx.AddComponent<ParticleSystem>().main;
+        fxMain.duration = 0.5f;
         cutter.cutFX = fx;
     }
 
