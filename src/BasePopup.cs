@@ -45,6 +45,8 @@ public class BasePopup : MonoBehaviour
         this.hideCompletedCallback = hideCompletedCallback;
         isRemoveWhenHide = removeWhenHide;
         isShowed = true;
+        // Shown again while its hide clip plays, it stays.
+        CancelInvoke("gotoBackground");
         gameObject.SetActive(true);
 
         PopupManager mng = PopupManager.Instance;
@@ -125,7 +127,8 @@ public class BasePopup : MonoBehaviour
             mng.ChangeTransparentOrder(transform, false);
         }
         hideCompletedCallback?.Invoke();
-        if (isRemoveWhenHide)
+        // A callback that showed this popup again keeps it.
+        if (isRemoveWhenHide && !isShowed)
         {
             Destroy(gameObject);
         }

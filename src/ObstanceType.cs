@@ -16,5 +16,6 @@ public enum ObstanceType
     WaterLake,
     Dog,
     Dragon,
+    PoliceMan,
     Soldier,
 }

@@ -17,8 +17,13 @@ namespace OnlineGift
         {
             Instance = this;
             checkDay();
+            playTime = PlayerPrefs.GetInt("online_time", 0);
+            refresh();
         }
 
+        /// <summary>
+        /// On a new day the play time and the claimed rewards start again.
+        /// </summary>
         void checkDay()
         {
             int today = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
@@ -30,19 +35,20 @@ namespace OnlineGift
                 {
                     PlayerPrefs.SetInt("online_rcv_" + m.require, 0);
                 }
+                playTime = 0;
             }
-            playTime = PlayerPrefs.GetInt("online_time", 0);
-            refresh();
         }
 
         void Update()
         {
             int before = (int)playTime;
             playTime += Time.deltaTime;
-            // Saved once a whole second has passed.
+            // Saved, and the day and the states checked, once a whole second has passed.
             if ((int)playTime != before)
             {
+                checkDay();
                 PlayerPrefs.SetInt("online_time", (int)playTime);
+                refresh();
             }
         }
 
@@ -63,6 +69,7 @@ namespace OnlineGift
 
         public bool hasGift()
         {
+            checkDay();
             refresh();
             return onlineData.ListMission.Exists(m => m.stateRcv == 2);
         }
@@ -72,6 +79,7 @@ namespace OnlineGift
         /// </summary>
         public void claim(int require)
         {
+            checkDay();
             refresh();
             OnlineGiftOb m = onlineData.ListMission.Find(o => o.require == require);
             if (m == null || m.stateRcv != 2)

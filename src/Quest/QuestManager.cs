@@ -124,6 +124,7 @@ namespace Quest
         /// </summary>
         public void getBox(int idx)
         {
+            checkDay();
             int rcv = PlayerPrefs.GetInt("quest_giftbox_rcv", 0);
             if ((rcv & (1 << idx)) != 0)
             {

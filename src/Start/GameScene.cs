@@ -107,7 +107,7 @@ public static class GameScene
         ScreenManager screenManager = screens.AddComponent<ScreenManager>();
         screenManager.listScrPrefabs = new BaseScreen[]
         {
-            ScreenPrefabs.Main(),
+            ScreenPrefabs.Menu(),
             ScreenPrefabs.Play(),
             ScreenPrefabs.Shop(),
             ScreenPrefabs.Skin(),

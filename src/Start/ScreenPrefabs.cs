@@ -16,7 +16,7 @@ public static class ScreenPrefabs
         return scr;
     }
 
-    public static MainScreen Main()
+    public static MainScreen Menu()
     {
         MainScreen scr = NewScreen<MainScreen>("MainScreen");
         Transform t = scr.transform;

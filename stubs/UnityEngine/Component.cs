@@ -227,6 +227,7 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time));
+            Engine.invokers.Add(this);
         }
 
         public void CancelInvoke(string methodName)

@@ -24,7 +24,11 @@ namespace UnityEngine
 
         static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methodCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
+        static readonly Dictionary<Type, Array> liveCache = new Dictionary<Type, Array>();
+        internal static readonly HashSet<MonoBehaviour> invokers = new HashSet<MonoBehaviour>();
+        static int version;
+        static int cacheVersion = -1;
         static float fixedTime;
         internal static bool building;
 
@@ -55,8 +59,17 @@ namespace UnityEngine
 
         // ----- Scene -----
 
+        /// <summary>
+        /// The scene's shape changed (objects added, moved, activated or destroyed).
+        /// </summary>
+        internal static void Changed()
+        {
+            version++;
+        }
+
         internal static void AddRoot(GameObject go)
         {
+            Changed();
             if (!roots.Contains(go))
             {
                 roots.Add(go);
@@ -65,6 +78,7 @@ namespace UnityEngine
 
         internal static void RemoveRoot(GameObject go)
         {
+            Changed();
             roots.Remove(go);
         }
 
@@ -128,6 +142,8 @@ namespace UnityEngine
             }
             roots.Clear();
             pendingDestroys.Clear();
+            invokers.Clear();
+            Changed();
             Time.time = 0;
             Time.frameCount = 0;
             fixedTime = 0;
@@ -158,14 +174,28 @@ namespace UnityEngine
         /// <summary>
         /// Components on active scene objects, in hierarchy order.
         /// </summary>
-        internal static IEnumerable<T> Live<T>()
+        internal static T[] Live<T>()
         {
-            List<T> list = new List<T>();
-            foreach (GameObject go in SceneRoots())
+            if (cacheVersion != version)
             {
-                CollectLive(go, list);
+                liveCache.Clear();
+                cacheVersion = version;
             }
-            return list;
+            if (liveCache.TryGetValue(typeof(T), out Array cached))
+            {
+                return (T[])cached;
+            }
+            List<T> list = new List<T>();
+            foreach (GameObject go in roots)
+            {
+                if (!go.isAsset)
+                {
+                    CollectLive(go, list);
+                }
+            }
+            T[] result = list.ToArray();
+            liveCache[typeof(T)] = result;
+            return result;
         }
 
         static void CollectLive<T>(GameObject go, List<T> list)
@@ -181,7 +211,7 @@ namespace UnityEngine
                     list.Add(t);
                 }
             }
-            foreach (Transform ch in go.transform.children.ToArray())
+            foreach (Transform ch in go.transform.children)
             {
                 CollectLive(ch.gameObject, list);
             }
@@ -315,6 +345,7 @@ namespace UnityEngine
             {
                 return;
             }
+            Changed();
             if (obj is GameObject go)
             {
                 DestroyTree(go);
@@ -382,8 +413,12 @@ namespace UnityEngine
 
         static MethodInfo FindMessage(Type type, string method)
         {
-            string key = type.FullName + ":" + method;
-            if (methodCache.TryGetValue(key, out MethodInfo found))
+            if (!methodCache.TryGetValue(type, out Dictionary<string, MethodInfo> byName))
+            {
+                byName = new Dictionary<string, MethodInfo>();
+                methodCache[type] = byName;
+            }
+            if (byName.TryGetValue(method, out MethodInfo found))
             {
                 return found;
             }
@@ -402,7 +437,7 @@ namespace UnityEngine
                     break;
                 }
             }
-            methodCache[key] = found;
+            byName[method] = found;
             return found;
         }
 
@@ -540,7 +575,7 @@ namespace UnityEngine
             }
             Time.deltaTime = FrameTime;
 
-            List<MonoBehaviour> behaviours = new List<MonoBehaviour>(Live<MonoBehaviour>());
+            MonoBehaviour[] behaviours = Live<MonoBehaviour>();
             foreach (MonoBehaviour mb in behaviours)
             {
                 if (!mb.started && mb.live && mb.isActiveAndEnabled)
@@ -600,19 +635,13 @@ namespace UnityEngine
 
         static void RunInvokes()
         {
-            List<MonoBehaviour> all = new List<MonoBehaviour>();
-            foreach (GameObject go in SceneRoots())
+            foreach (MonoBehaviour mb in new List<MonoBehaviour>(invokers))
             {
-                foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>(true))
+                if (mb.destroyed || mb.invokes.Count == 0)
                 {
-                    if (mb.invokes.Count > 0)
-                    {
-                        all.Add(mb);
-                    }
+                    invokers.Remove(mb);
+                    continue;
                 }
-            }
-            foreach (MonoBehaviour mb in all)
-            {
                 foreach (KeyValuePair<string, float> inv in mb.invokes.ToArray())
                 {
                     if (Time.time >= inv.Value - 0.00001f && mb.invokes.Remove(inv) && !mb.destroyed)

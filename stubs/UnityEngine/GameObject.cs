@@ -96,6 +96,7 @@ namespace UnityEngine
             }
             bool was = activeInHierarchy;
             active = value;
+            Engine.Changed();
             bool now = activeInHierarchy;
             if (was != now)
             {
@@ -187,6 +188,7 @@ namespace UnityEngine
             Cloner.InitSerialized(c);
             c.Attach(this);
             components.Add(c);
+            Engine.Changed();
             return c;
         }
 

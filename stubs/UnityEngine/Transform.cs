@@ -108,6 +108,7 @@ namespace UnityEngine
 
         internal void SetParentRaw(Transform p)
         {
+            Engine.Changed();
             if (parentT != null)
             {
                 parentT.children.Remove(this);
