@@ -18,7 +18,8 @@ public static class GameScene
         "click", "win", "lose", "home", "bg_1", "bg_2", "bg_3",
         "char_die", "char_cry", "char_celebration", "treasury", "bomb_explorer", "cage_destroy",
         "land_destroy", "lava_destroy", "dumbbell", "dumbbell_atk", "dog_atk", "dog_die", "dog_love",
-        "dragon_atk", "dragon_die", "soldier_die", "solider_shoot",
+        "dragon_atk", "dragon_die", "soldier_die", "solider_shoot", "cut_rope", "srings_jump",
+        "water_destroy",
     };
 
     public static void Build()
