@@ -23,11 +23,6 @@ public static class Levels
     public const int LayerDoor = 12;
     public const int LayerBone = 13;
 
-    /// <summary>
-    /// Spacing of a rope's points; each point's collider is as tall, so the rope has no gaps.
-    /// </summary>
-    public const float RopeStep = 0.4f;
-
     public const float FloorTop = -4.5f;
 
     public static void Register()
@@ -60,7 +55,8 @@ public static class Levels
     {
         GameObject level = NewLevel(2);
         Transform t = level.transform;
-        Chipboard floor = Floor(t, MoveDir.Right);
+        // The floor runs on under the lava pit (x -0.7 to 1.7), without its trigger band there.
+        Chipboard floor = Board(t, "Floor", 0f, FloorTop - 1.5f, 9f, 3f, MoveDir.Right, -0.7f, 1.7f);
         Backdrop(t, floor);
         Lava(t, 0.5f, FloorTop + 0.5f, 2.4f, 1f);
         Water water = WaterDrop(t, 0.5f, 1.5f);
@@ -79,7 +75,8 @@ public static class Levels
         Transform t = level.transform;
         Chipboard floor = Floor(t, MoveDir.Right);
         Backdrop(t, floor);
-        // Starts a little above the floor, so it lands on the board after its first frame.
+        // Starts 0.3 above the floor's trigger band and drops onto it, so the board's CheckUnForce
+        // call comes after its Start has set the patrol tween going.
         GuardDog(t, 0f, FloorTop + 0.7f, -0.5f, 1.5f);
         Bone bone = DogBone(t, 1f, 1.5f);
         Rope2D boneRope = Rope(t, new Vector2(1f, 5.5f), bone.GetComponent<Rigidbody2D>(), 10);
@@ -268,14 +265,42 @@ public static class Levels
     /// </summary>
     public static Chipboard Board(Transform parent, string name, float x, float y, float w, float h, MoveDir dir)
     {
+        return Board(parent, name, x, y, w, h, dir, 0f, 0f);
+    }
+
+    /// <summary>
+    /// A board whose trigger band leaves out x from gapFrom to gapTo (the parent's x), where a
+    /// piece lying on the board takes the band's place (a lava pit: water falling into it must
+    /// meet the lava, not the board).
+    /// </summary>
+    public static Chipboard Board(Transform parent, string name, float x, float y, float w, float h, MoveDir dir, float gapFrom, float gapTo)
+    {
         GameObject go = Child(parent, name, x, y);
         go.layer = LayerGround;
         go.tag = "Chipboard";
         AddBox(go, w, h, 0f, 0f, false);
-        AddBox(go, w, 0.3f, 0f, h / 2f + 0.05f, true);
+        float left = x - w / 2f;
+        float right = x + w / 2f;
+        if (gapTo > gapFrom)
+        {
+            Band(go, x, h, left, Mathf.Min(gapFrom, right));
+            Band(go, x, h, Mathf.Max(gapTo, left), right);
+        }
+        else
+        {
+            Band(go, x, h, left, right);
+        }
         Chipboard board = go.AddComponent<Chipboard>();
         board.charMoveDir = dir;
         return board;
+    }
+
+    static void Band(GameObject board, float x, float h, float from, float to)
+    {
+        if (to > from)
+        {
+            AddBox(board, to - from, 0.3f, (from + to) / 2f - x, h / 2f + 0.05f, true);
+        }
     }
 
     /// <summary>
@@ -309,7 +334,7 @@ public static class Levels
         GameObject go = Child(parent, "LavaPit", x, y);
         go.layer = LayerObstances;
         AddBox(go, w, h, 0f, 0f, true);
-        AddAnimation(go, Clip("Lava_Idle", 1f), Clip("Lava_Change", 0.5f));
+        AddAnimation(go, Clip("Lava_Change", 0.5f));
         return go.AddComponent<LavaPit>();
     }
 
