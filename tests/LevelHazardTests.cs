@@ -80,7 +80,6 @@ public class LevelHazardTests : LevelTest
         Trap("Armed", 1.5f, F + 0.25f, true);
         Play();
         Wait(2f);
-        Tr($"girl {Girl?.transform.position} die={Girl?.isDie}");
         Assert.True(Girl.isDie);
         Assert.True(DiedOf("ClampTrap"));
         Assert.InRange(X(Girl), 0.5f, 1.5f);
@@ -99,7 +98,6 @@ public class LevelHazardTests : LevelTest
         Dog("Dog", 2.2f, 0.5f, 3f);
         Play();
         Wait(1.5f);
-        Tr($"girl {Girl?.transform.position} die={Girl?.isDie} dog={Find<Dog>().isDie}");
         Assert.True(Find<Dog>().isDie);
         Assert.False(Girl.isDie);
         Assert.True(X(Girl) > 1.5f);

@@ -14,7 +14,6 @@ public abstract class LevelTest : GameTest
 
     protected LevelTest() { lv = Levels.NewLevel(1).transform; }
 
-    protected static void Tr(string s) { System.IO.File.AppendAllText("/tmp/spike/trace.txt", s + "\n"); }
 
     protected void Play(float wait = 1f)
     {
@@ -101,12 +100,11 @@ public class LevelPieceTests : LevelTest
         Play();
         Swipe(-2.5f, 3.5f, 1.5f, 3.5f);
         Wait(1);
-        Tr(Show());
         Assert.Equal(1f, Girl.transform.position.y, 1);
+        Assert.Equal(0, Sounds("cut_rope"));
         Assert.True(Live<HanTut>("HanTut_0").gameObject.activeSelf);
         Cut(-3f);
         Wait(0.5f);
-        Tr(Show());
         Assert.True(Girl.transform.position.y < 0f);
         Assert.Null(Live<HanTut>("HanTut_0"));
         Assert.NotNull(Live<HanTut>("HanTut_1"));
@@ -114,13 +112,18 @@ public class LevelPieceTests : LevelTest
     }
 
     [Fact]
-    public void Girl_walks_while_ground_is_under_her_and_stops_over_a_gap()
+    public void Girl_walks_while_her_probes_find_ground_and_stops_over_a_gap()
     {
         Levels.Board(lv, "Left", -3f, F - 1.5f, 3f, 3f, MoveDir.Right);
         Levels.Board(lv, "Right", 2.5f, F - 1.5f, 4f, 3f, MoveDir.Right);
         Walker(-3.5f);
-        Play();
-        for (int i = 0; i < 20; i++) { Tr($"{Time.time:0.00} {Girl.transform.position} f={Girl.isFaild} m={Girl.isMoving}"); Wait(0.1f); }
+        Play(0f);
+        Assert.True(Girl.isMoving);
+        Assert.False(Girl.isFaild);
+        Wait(2f);
+        Assert.True(Girl.isFaild);
+        Assert.InRange(X(Girl), -1.1f, -0.5f);
+        Assert.True(Girl.transform.position.y < F - 3f);
     }
 
     [Fact]
@@ -134,7 +137,6 @@ public class LevelPieceTests : LevelTest
         Resources.Register("Level/easy/Level_4", lv.gameObject);
         Tap("btPlay");
         Wait(1);
-        Tr(Show());
         Assert.Equal("bg_2", Find<Background>().GetComponent<SpriteRenderer>().sprite.name);
         Assert.Contains("♪ bg_2", log);
         Assert.True(X(Girl) < -1f);
@@ -153,15 +155,15 @@ public class LevelPieceTests : LevelTest
         Play();
         Assert.NotNull(Find<Cage>());
         Cut(-1f);
-        for (int i = 0; i < 20; i++) { Tr($"{Time.time:0.00} {Girl.transform.position} f={Girl.isFaild} m={Girl.isMoving} cage={Find<Cage>() != null}"); Wait(0.1f); }
+        Wait(2f);
         Assert.Null(Find<Cage>());
         Assert.Equal(1, Sounds("cage_destroy"));
+        Assert.True(X(Girl) > 0f);
     }
 
     Vector3 Launch(Rigidbody2D rb)
     {
         Until(() => rb.velocity.y > 1f);
-        Tr($"launch {Time.time:0.00} {rb.transform.position} {rb.velocity}");
         Wait(1f);
         return rb.transform.position;
     }
@@ -178,7 +180,6 @@ public class LevelPieceTests : LevelTest
         spring.target2 = new Vector3(-3f, -2f);
         Play();
         Vector3 p = Launch(Girl.GetComponent<Rigidbody2D>());
-        Tr($"girl {p}");
         Assert.Equal(3.5f, p.x, 0.25f);
         Assert.Equal(-2f, p.y, 0.25f);
     }
@@ -194,7 +195,6 @@ public class LevelPieceTests : LevelTest
         trap.target = new Vector3(3.5f, -1f);
         Play();
         Vector3 p = Launch(Find<Dog>().GetComponent<Rigidbody2D>());
-        Tr($"dog {p}");
         Assert.Equal(3.5f, p.x, 0.25f);
         Assert.Equal(-1f, p.y, 0.25f);
     }
@@ -209,7 +209,6 @@ public class LevelPieceTests : LevelTest
         Piece("Balloons", 1f, F + 0.5f, 0.8f, 1f, "Balloons").AddComponent<Balloons>();
         Play();
         Wait(1.5f);
-        Tr($"{Girl.transform.position}");
         Assert.False(Girl.isDie);
         Assert.True(X(Girl) > 1.8f);
     }
@@ -221,14 +220,20 @@ public class LevelPieceTests : LevelTest
         GameObject go = Levels.Box(lv, "Platform", -2f, 0f, 1.5f, 0.3f, Levels.LayerGround, "Chipboard", false);
         MovingPlatform mp = go.AddComponent<MovingPlatform>();
         mp.autoStart = true;
-        mp.startDelay = 0.5f;
+        mp.startDelay = 1f;
         mp.duration = 1f;
         mp.path = new[] { new Vector3(2f, 0f, 0f) };
         mp.ease = DG.Tweening.Ease.Linear;
         mp.loopType = DG.Tweening.LoopType.Restart;
-        Resources.Register("Level/easy/Level_1", lv.gameObject);
-        float t0 = Time.time;
-        Tap("btPlay");
-        for (int i = 0; i < 40; i++) { Tr($"{Time.time - t0:0.00} {Live<MovingPlatform>("Platform").transform.position}"); Wait(0.05f); }
+        float click = Time.time;
+        Play(0.5f);
+        Transform t = Live<Transform>("Platform");
+        Assert.Equal(-2f, t.position.x);
+        float start = Until(() => t.position.x > -1.99f);
+        Assert.InRange(start - click, 1f, 1.5f);
+        Wait(0.75f);
+        Assert.Equal(1f, t.position.x, 0.1f);
+        Wait(0.5f);
+        Assert.Equal(-1f, t.position.x, 0.1f);
     }
 }

@@ -23,16 +23,30 @@ public class MenuRewardTests : GameTest
         return QuestManager.Instance.questData.QuestList.Find(q => q.missionType == type);
     }
 
-    [Fact]
-    public void DailyQuestsCountPlaysCreditOnceOpenTheBoxAndStartAfreshNextDay()
+    /// <summary>
+    /// Two plays from the menu, the third from a quest's GO.
+    /// </summary>
+    void PlayThree()
     {
-        Assert.False(Ui.Badge(MainScreen.Instance.btDailyquest));
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < 2; i++)
         {
             Tap("btPlay");
             Wait(1);
             Tap("homme");
         }
+        Tap("btDailyquest");
+        Ui.Tap(QuestRow(MissionType.Win).Find("claim"));
+        Wait(1);
+        Assert.IsType<PlayScreen>(ScreenManager.Instance.CurrScr);
+        Assert.NotNull(Find<Character>());
+        Tap("homme");
+    }
+
+    [Fact]
+    public void DailyQuestsCountPlaysCreditOnceOpenTheBoxAndStartAfreshNextDay()
+    {
+        Assert.False(Ui.Badge(MainScreen.Instance.btDailyquest));
+        PlayThree();
         Assert.True(Ui.Badge(MainScreen.Instance.btDailyquest));
 
         Tap("btDailyquest");
@@ -81,10 +95,12 @@ public class MenuRewardTests : GameTest
     [Fact]
     public void OnlineGiftIsClaimableOnceAfterItsMinutesAndStartsAfreshNextDay()
     {
+        Wait(296);
+        Assert.False(OnlineGiftManager.Instance.hasGift());
         Assert.False(Ui.Badge(MainScreen.Instance.btOnlineGift));
-        Wait(4 * 60);
-        Assert.False(Ui.Badge(MainScreen.Instance.btOnlineGift));
-        Wait(61);
+        Wait(5);
+        Assert.True(OnlineGiftManager.Instance.hasGift());
+        Wait(60);
         Assert.True(Ui.Badge(MainScreen.Instance.btOnlineGift));
 
         Tap("btOnlineGift");
@@ -150,9 +166,28 @@ public class MenuRewardTests : GameTest
         Assert.False(MainScreen.Instance.btFirstIAP.gameObject.activeSelf);
     }
 
+    [Fact(Skip = "Fault: PopupFirstIAP.onclickBuy's paid branch leaves MainScreen.btFirstIAP shown; a second Buy charges and credits again")]
+    public void BoughtFirstOfferLeavesTheMenu()
+    {
+        Services.Store.AnswerPaid = true;
+        Tap("btFirstIAP");
+        Tap("btBuy");
+        Assert.False(MainScreen.Instance.btFirstIAP.gameObject.activeSelf);
+    }
+
     static int Seconds(string hms)
     {
         return (int)TimeSpan.Parse(hms).TotalSeconds;
+    }
+
+    [Fact(Skip = "Fault: PopupDailyQuest.onclickClaim does not call scr.refreshBtQuest(), so the menu badge stays lit")]
+    public void QuestBadgeGoesOutOnceTheOnlyWaitingRewardIsClaimed()
+    {
+        PlayThree();
+        Tap("btDailyquest");
+        Ui.Tap(QuestRow(MissionType.Play_count).Find("claim"));
+        Tap("btClose");
+        Assert.False(Ui.Badge(MainScreen.Instance.btDailyquest));
     }
 
     [Fact]

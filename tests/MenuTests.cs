@@ -133,9 +133,10 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void SkinsBoughtWithGoldOrAnAdAreEquippedAndTooLittleGoldOffersTheShop()
+    public void SkinsBoughtWithGoldGemsOrAnAdAreEquippedAndTooLittleGoldOffersTheShop()
     {
         GameManager.Instance.gameData.addGold(250);
+        GameManager.Instance.gameData.addCrystal(20);
         Tap("btSkin");
         SkinScreen scr = SkinScreen.Instance;
         Transform shirts = scr.scrollContent[0].GetChild(0).GetChild(0);
@@ -155,6 +156,12 @@ public class MenuTests : GameTest
         Assert.Equal("shirt_2_a", Ui.Worn(scr.changeClothes, "shirt1"));
         Assert.Equal("50", scr.moneyCtr.txtGold.text);
         Assert.True(shirts.GetChild(1).Find("imgstatus").gameObject.activeSelf);
+
+        // Shirt 4 costs 5 x 4 crystals.
+        Ui.Tap(shirts.GetChild(3).Find("btBuy"));
+        Assert.Equal(0, Ui.Crystal);
+        Assert.Equal(4, GameManager.Instance.gameData.getSkinUse(0));
+        Assert.Equal("shirt_4_a", Ui.Worn(scr.changeClothes, "shirt1"));
 
         // Shirt 5 costs 400.
         Ui.Tap(shirts.GetChild(4).Find("btBuy"));

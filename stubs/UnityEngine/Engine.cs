@@ -560,6 +560,8 @@ namespace UnityEngine
             Time.time += FrameTime;
             Time.deltaTime = FrameTime;
 
+            // As in Unity, a new behaviour's Start comes before its first physics step.
+            RunStarts();
             while (fixedTime + Time.fixedDeltaTime <= Time.time + 0.00001f)
             {
                 fixedTime += Time.fixedDeltaTime;
@@ -575,16 +577,8 @@ namespace UnityEngine
             }
             Time.deltaTime = FrameTime;
 
-            MonoBehaviour[] behaviours = Live<MonoBehaviour>();
-            foreach (MonoBehaviour mb in behaviours)
-            {
-                if (!mb.started && mb.live && mb.isActiveAndEnabled)
-                {
-                    mb.started = true;
-                    CallMessage(mb, "Start", null);
-                }
-            }
-            foreach (MonoBehaviour mb in behaviours)
+            RunStarts();
+            foreach (MonoBehaviour mb in Live<MonoBehaviour>())
             {
                 if (mb.started && mb.live && mb.isActiveAndEnabled)
                 {
@@ -629,6 +623,18 @@ namespace UnityEngine
                     {
                         DestroyNow(d.Key);
                     }
+                }
+            }
+        }
+
+        static void RunStarts()
+        {
+            foreach (MonoBehaviour mb in Live<MonoBehaviour>())
+            {
+                if (!mb.started && mb.live && mb.isActiveAndEnabled)
+                {
+                    mb.started = true;
+                    CallMessage(mb, "Start", null);
                 }
             }
         }
