@@ -236,4 +236,40 @@ public class PlayTests : GameTest
         Wait(1);
         Assert.Contains("== PopupWin (top) ==", Show());
     }
+
+    [Fact]
+    public void RewardedAdDoublesTheWinSkipsALostLevelAndUnlocksTheGiftSkin()
+    {
+        PlayLevel(3);
+        TestAds.Add();
+        Swipe(0, 3.5f, 2, 3.5f);
+        Wait(4);
+        Swipe(-4.2f, 3.5f, -2.4f, 3.5f);
+        Wait(12);
+        Tap("btX2");
+        Wait(1);
+        int unlocked = 0;
+        foreach (SkinType type in new[] { SkinType.Shirt, SkinType.Hair, SkinType.Shoes, SkinType.Bag, SkinType.Earing })
+        {
+            for (int id = 1; id <= 6; id++)
+            {
+                unlocked += PlayerPrefs.GetInt("key_skindata_" + (int)type + "_" + id, 0);
+            }
+        }
+        Assert.Equal(1, unlocked);
+        Assert.Contains("== PopupWin (top) ==", Show());
+        Tap("btX2");
+        Wait(2);
+        Assert.Equal(140, GameManager.Instance.gameData.gold);
+        Assert.Contains("text txtgold: +140", Show());
+
+        Tap("btNext");
+        Wait(1);
+        Find<Character>().Die(ObstanceType.None);
+        Wait(2);
+        Tap("btSkip");
+        Wait(1);
+        Assert.Equal(GamePlayState.Play, GameManager.Instance.playState);
+        Assert.Equal(5, PrefsUtils.CurrentLevel);
+    }
 }

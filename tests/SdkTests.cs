@@ -120,7 +120,8 @@ public static class Ui
 
     public static void WaitFor(Func<bool> done)
     {
-        for (int i = 0; i < 300 && !done(); i++)
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!done() && clock.Elapsed.TotalSeconds < 20)
         {
             ConsoleHost.Wait(0.05f);
             Thread.Sleep(10);
