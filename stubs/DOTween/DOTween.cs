@@ -15,36 +15,8 @@ namespace DG.Tweening
     {
         Unset,
         Linear,
-        InSine,
-        OutSine,
-        InOutSine,
-        InQuad,
         OutQuad,
-        InOutQuad,
-        InCubic,
-        OutCubic,
-        InOutCubic,
-        InQuart,
-        OutQuart,
-        InOutQuart,
-        InQuint,
-        OutQuint,
-        InOutQuint,
-        InExpo,
-        OutExpo,
-        InOutExpo,
-        InCirc,
-        OutCirc,
-        InOutCirc,
-        InElastic,
-        OutElastic,
-        InOutElastic,
-        InBack,
-        OutBack,
-        InOutBack,
-        InBounce,
-        OutBounce,
-        InOutBounce
+        InOutQuart
     }
 
     public enum LoopType
@@ -490,142 +462,18 @@ namespace DG.Tweening
     /// <summary>Easing curves over t in [0, 1]: 0 at the start, 1 at the end.</summary>
     internal static class EaseCurve
     {
-        private const float BackOvershoot = 1.70158f;
-        private const float HalfPi = MathF.PI / 2f;
-
         internal static float Evaluate(Ease ease, float t)
         {
             switch (ease)
             {
                 case Ease.Linear:
                     return t;
-                case Ease.InSine:
-                    return 1f - MathF.Cos(t * HalfPi);
-                case Ease.OutSine:
-                    return MathF.Sin(t * HalfPi);
-                case Ease.InOutSine:
-                    return 0.5f * (1f - MathF.Cos(MathF.PI * t));
-                case Ease.InQuad:
-                    return In(t, 2);
-                case Ease.InOutQuad:
-                    return InOut(t, 2);
-                case Ease.InCubic:
-                    return In(t, 3);
-                case Ease.OutCubic:
-                    return Out(t, 3);
-                case Ease.InOutCubic:
-                    return InOut(t, 3);
-                case Ease.InQuart:
-                    return In(t, 4);
-                case Ease.OutQuart:
-                    return Out(t, 4);
                 case Ease.InOutQuart:
-                    return InOut(t, 4);
-                case Ease.InQuint:
-                    return In(t, 5);
-                case Ease.OutQuint:
-                    return Out(t, 5);
-                case Ease.InOutQuint:
-                    return InOut(t, 5);
-                case Ease.InExpo:
-                    return t <= 0f ? 0f : MathF.Pow(2f, 10f * (t - 1f));
-                case Ease.OutExpo:
-                    return t >= 1f ? 1f : 1f - MathF.Pow(2f, -10f * t);
-                case Ease.InOutExpo:
-                    if (t <= 0f || t >= 1f)
-                    {
-                        return t <= 0f ? 0f : 1f;
-                    }
-                    return t < 0.5f ? 0.5f * MathF.Pow(2f, 20f * t - 10f) : 1f - 0.5f * MathF.Pow(2f, -20f * t + 10f);
-                case Ease.InCirc:
-                    return 1f - MathF.Sqrt(1f - t * t);
-                case Ease.OutCirc:
-                    return MathF.Sqrt(1f - (t - 1f) * (t - 1f));
-                case Ease.InOutCirc:
-                    return t < 0.5f
-                        ? 0.5f * (1f - MathF.Sqrt(1f - 4f * t * t))
-                        : 0.5f * (MathF.Sqrt(1f - (2f * t - 2f) * (2f * t - 2f)) + 1f);
-                case Ease.InElastic:
-                    return 1f - OutElastic(1f - t);
-                case Ease.OutElastic:
-                    return OutElastic(t);
-                case Ease.InOutElastic:
-                    return t < 0.5f ? 0.5f * (1f - OutElastic(1f - 2f * t)) : 0.5f * (1f + OutElastic(2f * t - 1f));
-                case Ease.InBack:
-                    return InBack(t);
-                case Ease.OutBack:
-                    return 1f - InBack(1f - t);
-                case Ease.InOutBack:
-                    return t < 0.5f ? 0.5f * InBackWide(2f * t) : 1f - 0.5f * InBackWide(2f - 2f * t);
-                case Ease.InBounce:
-                    return 1f - OutBounce(1f - t);
-                case Ease.OutBounce:
-                    return OutBounce(t);
-                case Ease.InOutBounce:
-                    return t < 0.5f ? 0.5f * (1f - OutBounce(1f - 2f * t)) : 0.5f * (1f + OutBounce(2f * t - 1f));
+                    return t < 0.5f ? 8f * t * t * t * t : 1f - 0.5f * MathF.Pow(2f - 2f * t, 4);
                 default:
                     // OutQuad, and Unset, which plays as OutQuad.
-                    return Out(t, 2);
+                    return 1f - (1f - t) * (1f - t);
             }
-        }
-
-        private static float In(float t, int power)
-        {
-            return MathF.Pow(t, power);
-        }
-
-        private static float Out(float t, int power)
-        {
-            return 1f - MathF.Pow(1f - t, power);
-        }
-
-        private static float InOut(float t, int power)
-        {
-            return t < 0.5f ? 0.5f * MathF.Pow(2f * t, power) : 1f - 0.5f * MathF.Pow(2f - 2f * t, power);
-        }
-
-        private static float InBack(float t)
-        {
-            return t * t * ((BackOvershoot + 1f) * t - BackOvershoot);
-        }
-
-        // The in-out form overshoots a little further on each half.
-        private static float InBackWide(float t)
-        {
-            float s = BackOvershoot * 1.525f;
-            return t * t * ((s + 1f) * t - s);
-        }
-
-        private static float OutElastic(float t)
-        {
-            if (t <= 0f || t >= 1f)
-            {
-                return t <= 0f ? 0f : 1f;
-            }
-            const float period = 0.3f;
-            return MathF.Pow(2f, -10f * t) * MathF.Sin((t - period / 4f) * (2f * MathF.PI) / period) + 1f;
-        }
-
-        private static float OutBounce(float t)
-        {
-            const float n = 7.5625f;
-            const float d = 2.75f;
-            if (t < 1f / d)
-            {
-                return n * t * t;
-            }
-            if (t < 2f / d)
-            {
-                t -= 1.5f / d;
-                return n * t * t + 0.75f;
-            }
-            if (t < 2.5f / d)
-            {
-                t -= 2.25f / d;
-                return n * t * t + 0.9375f;
-            }
-            t -= 2.625f / d;
-            return n * t * t + 0.984375f;
         }
     }
 }
