@@ -118,7 +118,7 @@ public class BaseEnemy : MonoBehaviour
         }
         // Scale x of 1 faces left, toward a target with a smaller x, and -1 faces right.
         transform.localScale = transform.position.x > ((dir == Direction.Left) ? a : b) ? new Vector3(1f, 1f, 1f) : new Vector3(-1, 1f, 1f);
-        float distance = Vector2.Distance(new Vector2((dir == Direction.Left) ? a : b, 0), transform.position);
+        float distance = Vector2.Distance(new Vector2((dir == Direction.Left) ? a : b, transform.position.y), transform.position);
         // Duration is distance divided by speed, so the pace stays constant. For example, 6 units
         // at speed 2 takes 3 s.
         tween = transform.DOMoveX((dir == Direction.Left) ? a : b, distance / speed).SetEase(ease);

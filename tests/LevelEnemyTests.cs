@@ -1,33 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
-using Quest;
 using UnityEngine;
 using Xunit;
 
 public class LevelEnemyTests : LevelTest
 {
     /// <summary>
-    /// A shooter (Soldier or Dragon) standing on the floor, its animator firing Shoot 0.3 s into
-    /// the attack clip (State 2), its child 0 the body the dragon's knife starts in.
+    /// A soldier or dragon whose animator fires Shoot 0.3 s into its attack clip (State 2).
     /// </summary>
-    T Guard<T>(string tag, float x, RuntimeAnimatorController ctl = null) where T : BaseEnemy
-    {
-        GameObject go = Levels.Child(lv, tag, x, F + 0.6f);
-        go.tag = tag;
-        go.layer = Levels.LayerObstances;
-        Levels.Child(go.transform, "Body", 0f, 0f);
-        Levels.AddBox(go, 0.6f, 1.2f, 0f, 0f, false);
-        Levels.AddBody(go, false);
-        go.AddComponent<Animator>().runtimeAnimatorController = ctl;
-        GameObject fx = Levels.Fx(go.transform, "fxDie");
-        T e = go.AddComponent<T>();
-        e.fxDie = fx;
-        e.speed = 1f;
-        e.delayLoop = 0.5f;
-        e.atkMask = Obst;
-        return e;
-    }
-
     T Shooter<T>(string tag, float x, float range) where T : BaseEnemy
     {
         RuntimeAnimatorController ctl = new RuntimeAnimatorController();
@@ -55,8 +35,10 @@ public class LevelEnemyTests : LevelTest
         for (int i = 0; i < 240; i++) { xs.Add(X(live)); Wait(1f / 60); }
         Assert.Equal(1f, xs.Max(), 2);
         Assert.Equal(-1f, xs.Min(), 2);
-        Assert.InRange(xs.Count(v => v > 0.995f), 27, 36);
-        Assert.InRange(xs.Count(v => v < -0.995f), 27, 36);
+        // Legs keep their pace whatever the height (2 units at speed 4: half a second), so in four
+        // seconds each end is reached twice and held for delayLoop (0.5 s) each time.
+        Assert.InRange(xs.Count(v => v > 0.995f), 55, 66);
+        Assert.InRange(xs.Count(v => v < -0.995f), 55, 66);
     }
 
     [Fact]

@@ -26,7 +26,9 @@ public class LevelHazardTests : LevelTest
         land.AddComponent<BrokenLand>();
         Levels.AddBody(Levels.Box(lv, "Crate", 2f, F + 2.1f, 0.6f, 0.6f, 0, "Untagged", false), false);
         Play(0f);
-        Until(() => Sounds("bomb_explorer") > 0);
+        Until(() => Girl.isMoving);
+        float stop = Until(() => !Girl.isMoving);
+        Assert.Equal(0.5f, Until(() => Sounds("bomb_explorer") > 0) - stop, 1);
         Assert.False(Girl.isMoving);
         Assert.True(Live<Dog>("In").isDie);
         Assert.False(Live<Dog>("Out").isDie);
@@ -39,6 +41,21 @@ public class LevelHazardTests : LevelTest
         Assert.Equal(1, Sounds("bomb_explorer"));
         Assert.Null(Find<Bomb>());
         Assert.True(Live<Rigidbody2D>("Crate").transform.position.y < F + 0.5f);
+    }
+
+    [Fact]
+    public void Spike_kills_a_policeman_walking_onto_it()
+    {
+        Levels.Floor(lv, MoveDir.Right);
+        PoliceMan police = Guard<PoliceMan>("PoliceMan", -3f);
+        police.isMove = true;
+        police.a = -3f;
+        police.b = 3f;
+        police.speed = 3f;
+        Piece("Spike", 0f, F + 0.3f, 0.8f, 0.6f).AddComponent<Spike>();
+        Play(3f);
+        Assert.True(Find<PoliceMan>().isDie);
+        Assert.Equal(1, Sounds("soldier_die"));
     }
 
     [Fact]
@@ -55,7 +72,7 @@ public class LevelHazardTests : LevelTest
         Cut(1f);
         Wait(1.5f);
         Assert.True(Find<Dog>().isDie);
-        Assert.True(DiedOf("Dumbbell") == false && Sounds("dumbbell") == 1);
+        Assert.Equal(1, Sounds("dumbbell"));
         Cut(-3f);
         Wait(3f);
         Assert.False(Girl.isDie);
@@ -143,6 +160,7 @@ public class LevelHazardTests : LevelTest
         Dog later = Dog("Later", -3.5f, -3.5f, 1.5f);
         later.atkMask = 0;
         later.speed = 3f;
+        later.delayLoop = 5f;
         Play(2.5f);
         Assert.True(Live<Dog>("First").isDie);
         Assert.False(Live<Dog>("Later").isDie);

@@ -1,5 +1,4 @@
 using System.Linq;
-using Quest;
 using UnityEngine;
 using Xunit;
 
@@ -13,7 +12,6 @@ public abstract class LevelTest : GameTest
     protected readonly Transform lv;
 
     protected LevelTest() { lv = Levels.NewLevel(1).transform; }
-
 
     protected void Play(float wait = 1f)
     {
@@ -61,6 +59,28 @@ public abstract class LevelTest : GameTest
         return dog;
     }
 
+    /// <summary>
+    /// A standing enemy (soldier, dragon, policeman): a solid 0.6 x 1.2 box on the floor, its
+    /// first child the body a dragon's knife starts in.
+    /// </summary>
+    protected T Guard<T>(string tag, float x, RuntimeAnimatorController ctl = null) where T : BaseEnemy
+    {
+        GameObject go = Levels.Child(lv, tag, x, F + 0.6f);
+        go.tag = tag;
+        go.layer = Levels.LayerObstances;
+        Levels.Child(go.transform, "Body", 0f, 0f);
+        Levels.AddBox(go, 0.6f, 1.2f, 0f, 0f, false);
+        Levels.AddBody(go, false);
+        go.AddComponent<Animator>().runtimeAnimatorController = ctl;
+        GameObject fx = Levels.Fx(go.transform, "fxDie");
+        T e = go.AddComponent<T>();
+        e.fxDie = fx;
+        e.speed = 1f;
+        e.delayLoop = 0.5f;
+        e.atkMask = Obst;
+        return e;
+    }
+
     protected static T Live<T>(string name) where T : Component
     {
         return Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
@@ -92,10 +112,10 @@ public class LevelPieceTests : LevelTest
     public void Swipe_beside_a_rope_cuts_nothing_across_it_cuts_and_the_hand_moves_on()
     {
         Levels.Floor(lv, MoveDir.Right);
-        Character girl = Hung(-3f);
+        Hung(-3f);
+        Levels.Hand(lv, lv.GetComponentInChildren<Rope2D>(), 0);
         Water water = Levels.WaterDrop(lv, 2f, 1f);
         Rope2D waterRope = Levels.Rope(lv, new Vector2(2f, 5.5f), water.GetComponent<Rigidbody2D>(), 10);
-        Levels.Hand(lv, lv.GetComponentsInChildren<Rope2D>()[0], 0);
         Levels.Hand(lv, waterRope, 1);
         Play();
         Swipe(-2.5f, 3.5f, 1.5f, 3.5f);
@@ -129,16 +149,16 @@ public class LevelPieceTests : LevelTest
     [Fact]
     public void Background_picks_sprite_and_music_by_level_and_turns_the_floor()
     {
-        PrefsUtils.CurrentLevel = 4;
+        PrefsUtils.CurrentLevel = 7;
         Start();
         Background bg = Levels.Backdrop(lv, Levels.Floor(lv, MoveDir.Right));
         bg.charMoveDir = MoveDir.Left;
         Walker(0f);
-        Resources.Register("Level/easy/Level_4", lv.gameObject);
+        Resources.Register("Level/easy/Level_7", lv.gameObject);
         Tap("btPlay");
         Wait(1);
-        Assert.Equal("bg_2", Find<Background>().GetComponent<SpriteRenderer>().sprite.name);
-        Assert.Contains("♪ bg_2", log);
+        Assert.Equal("bg_3", Find<Background>().GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Contains("♪ bg_3", log);
         Assert.True(X(Girl) < -1f);
     }
 

@@ -9,7 +9,6 @@
 //   x = 1 (y 5.5 down to 1.5), above the dog's patrol (x -0.5 to 1.5).
 //   Bone: swipe 0 3.5 2 3.5. Girl: swipe -4.2 3.5 -2.4 3.5.
 using System.Collections.Generic;
-using System.Reflection;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
@@ -441,7 +440,7 @@ public static class Levels
         background.bg = new[] { Sprite.Placeholder("bg_1"), Sprite.Placeholder("bg_2"), Sprite.Placeholder("bg_3") };
         background.charMoveDir = MoveDir.None;
         // A private serialized field, which the inspector would fill.
-        typeof(Background).GetField("bottom", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(background, bottom);
+        StartUi.Set(background, "bottom", bottom);
         return background;
     }
 }
