@@ -20,6 +20,16 @@ public class PlayTests : GameTest
         Wait(1);
     }
 
+    /// <summary>
+    /// The dim overlay is shown just under the popup on top of the stack.
+    /// </summary>
+    static bool OverlayUnder(BasePopup top)
+    {
+        RectTransform overlay = PopupManager.Instance.mTranparent;
+        return PopupManager.Instance.CurrPop == top && overlay.gameObject.activeSelf
+            && overlay.GetSiblingIndex() == top.transform.GetSiblingIndex() - 1;
+    }
+
     [Fact]
     public void LaunchShowsMenuAndKeepsProgressOverRestart()
     {
@@ -145,8 +155,10 @@ public class PlayTests : GameTest
 
         Tap("btMoneySkip");
         Assert.Contains("text Msg: Not enough money?", Show());
+        Assert.True(OverlayUnder(PopupConfirm.Instance));
         Tap("btYes");
         Wait(1);
+        Assert.True(OverlayUnder(PopupLose.Instance));
 
         GameManager.Instance.gameData.addCrystal(150);
         Tap("btMoneySkip");
