@@ -266,11 +266,6 @@ namespace UnityEngine
             m_Triggers.Add(name);
         }
 
-        public void ResetTrigger(string name)
-        {
-            m_Triggers.Remove(name);
-        }
-
         internal override void EngineUpdate()
         {
             if (m_Pending.Count == 0)

@@ -41,15 +41,9 @@ namespace UnityEngine
     {
         static bool held;
         static int downFrame = -1;
-        static int upFrame = -1;
 
         public static Vector3 mousePosition { get; private set; }
         public static bool multiTouchEnabled { get; set; } = true;
-
-        public static int touchCount
-        {
-            get { return held ? 1 : 0; }
-        }
 
         /// <summary>
         /// The host presses, drags and lets go of the one finger (mouse button 0).
@@ -60,10 +54,6 @@ namespace UnityEngine
             if (pressed && !held)
             {
                 downFrame = Time.frameCount + 1;
-            }
-            else if (!pressed && held)
-            {
-                upFrame = Time.frameCount + 1;
             }
             held = pressed;
         }
@@ -78,11 +68,6 @@ namespace UnityEngine
             return button == 0 && held;
         }
 
-        public static bool GetMouseButtonUp(int button)
-        {
-            return button == 0 && upFrame == Time.frameCount;
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return false;
@@ -92,7 +77,6 @@ namespace UnityEngine
         {
             held = false;
             downFrame = -1;
-            upFrame = -1;
             mousePosition = Vector3.zero;
         }
     }

@@ -133,10 +133,6 @@ namespace UnityEngine
         {
         }
 
-        internal virtual void OnEngineEnable()
-        {
-        }
-
         internal virtual void OnEngineDisable()
         {
         }
@@ -233,16 +229,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             invokes.RemoveAll(p => p.Key == methodName);
-        }
-
-        public void CancelInvoke()
-        {
-            invokes.Clear();
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return invokes.Exists(p => p.Key == methodName);
         }
 
         public static void print(object message)

@@ -259,7 +259,6 @@ namespace UnityEngine
             if (b.enabled && !b.live && !b.destroyed && b.gameObject.activeInHierarchy)
             {
                 b.live = true;
-                b.OnEngineEnable();
                 if (b is MonoBehaviour mb)
                 {
                     CallMessage(mb, "OnEnable", null);
@@ -439,11 +438,6 @@ namespace UnityEngine
             }
             byName[method] = found;
             return found;
-        }
-
-        internal static bool HasMessage(MonoBehaviour mb, string method)
-        {
-            return FindMessage(mb.GetType(), method) != null;
         }
 
         /// <summary>

@@ -281,11 +281,6 @@ namespace UnityEngine
                 (float)(cy * cx * cz + sy * sx * sz));
         }
 
-        public static Quaternion Euler(Vector3 euler)
-        {
-            return Euler(euler.x, euler.y, euler.z);
-        }
-
         /// <summary>
         /// Angles in degrees, each in [0, 360), as Unity gives them.
         /// </summary>
@@ -421,13 +416,6 @@ namespace UnityEngine
             return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
         }
 
-        /// <summary>
-        /// t is clamped to [0, 1].
-        /// </summary>
-        public static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * Clamp(t, 0f, 1f);
-        }
     }
 
     [Serializable]

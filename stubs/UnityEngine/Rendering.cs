@@ -91,10 +91,6 @@ namespace UnityEngine
             System.Array.Copy(positions, m_Positions, System.Math.Min(positions.Length, m_Positions.Length));
         }
 
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
-        }
     }
 
     public class TrailRenderer : Renderer

@@ -68,18 +68,6 @@ namespace UnityEngine
             return cur;
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentT)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         public void SetParent(Transform p)
         {
             SetParent(p, true);
@@ -171,16 +159,6 @@ namespace UnityEngine
             parentT.children.Insert(index, this);
         }
 
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
         static float Wrap(float z)
         {
             z %= 360f;
@@ -265,12 +243,6 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return new Vector3(0, 0, Wrap(localZ)); }
-            set { localZ = value.z; }
-        }
-
         public Vector3 right
         {
             get
@@ -287,11 +259,6 @@ namespace UnityEngine
                 float a = WorldZ * Mathf.Deg2Rad;
                 return new Vector3(-(float)System.Math.Sin(a), (float)System.Math.Cos(a), 0);
             }
-        }
-
-        public void Translate(Vector3 d)
-        {
-            position = position + d;
         }
 
         public new T GetComponentInChildren<T>(bool includeInactive = false)

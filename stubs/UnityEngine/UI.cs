@@ -33,11 +33,6 @@ namespace UnityEngine.Events
             Listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            Listeners.Remove(call);
-        }
-
         public void RemoveAllListeners()
         {
             Listeners.Clear();
@@ -152,7 +147,7 @@ namespace UnityEngine.UI
         /// What a tap does: when the button is active and interactable, invokes onClick and returns
         /// true. A listener's exception is logged with its stack and the tap still counts.
         /// </summary>
-        internal bool Press()
+        public bool Click()
         {
             if (!IsActive() || !IsInteractable())
             {
@@ -167,14 +162,6 @@ namespace UnityEngine.UI
                 Debug.LogException(e);
             }
             return true;
-        }
-
-        /// <summary>
-        /// Taps the button, as Press does.
-        /// </summary>
-        public bool Click()
-        {
-            return Press();
         }
     }
 
