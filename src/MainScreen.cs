@@ -34,7 +34,7 @@ public class MainScreen : SingletonScreen<MainScreen>
 
         btPack.onClick.AddListener(() =>
         {
-            onclickShop(2);
+            onclickShop(0);
         });
         btSHop.onClick.AddListener(() =>
         {

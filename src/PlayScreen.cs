@@ -31,6 +31,7 @@ public class PlayScreen : SingletonScreen<PlayScreen>
             // Restart starts the game first, then shows a full-screen ad; on close it preloads the
             // next one for the same level.
             restart.onClick.AddListener(delegate {
+                FIRhelper.logEvent(string.Format("Play_level_{0:d3}_restart", PrefsUtils.CurrentLevel));
                 GameManager.Instance.PlayGame();
                 AdsHelper.Instance.showFull(false, PrefsUtils.CurrentLevel, true, delegate (AD_State state)
                 {
@@ -41,7 +42,6 @@ public class PlayScreen : SingletonScreen<PlayScreen>
                 });
             });
             homme.onClick.AddListener(GameManager.Instance.Home); 
-            FIRhelper.logEvent(string.Format("Play_level_{0:d3}_restart", PrefsUtils.CurrentLevel));
         }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -68,5 +69,7 @@ public abstract class GameTest : IDisposable
         Engine.Logged -= log.Add;
         Engine.ResetScene();
         File.Delete(prefsFile);
+        // The engine logs what a script threw as "SomeException: message"; no run may throw.
+        Assert.DoesNotContain(log, l => Regex.IsMatch(l, @"^\w*Exception: "));
     }
 }

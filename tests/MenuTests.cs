@@ -39,6 +39,10 @@ public class MenuTests : GameTest
     [Fact]
     public void ShopCellsShowTheTableAndUnpaidPacksChangeNothing()
     {
+        Tap("btPack");
+        Assert.True(ShopScreen.Instance.scrollContent[0].gameObject.activeSelf);
+        Assert.False(ShopScreen.Instance.scrollContent[1].gameObject.activeSelf);
+        Tap("btBack");
         Tap("btSHop");
         Assert.Equal(new[]
         {
@@ -240,7 +244,10 @@ public class MenuTests : GameTest
         {
             "shop_gold_show", "shop_gem_show", "click_ads_shop", "click_shop_skin", "skin_shirt_show", "skin_bg_show",
             "skin_earing_show", "Play_level_001 mode=0",
-        }, Services.Analytics.Events.Where(e => !e.EndsWith("_restart")));
+        }, Services.Analytics.Events);
         Assert.Contains("analytics: Play_level_001 mode=0", log);
+        Wait(1);
+        Tap("restart");
+        Assert.Equal(new[] { "Play_level_001_restart", "Play_level_001 mode=0" }, Services.Analytics.Events.Skip(8));
     }
 }

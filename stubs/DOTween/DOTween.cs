@@ -77,29 +77,6 @@ namespace DG.Tweening
         /// <summary>Moves start and end on by one loop's change (LoopType.Incremental).</summary>
         internal abstract void Increment();
 
-        /// <summary>
-        /// Stops the tween for good and runs OnKill once. With complete set, it first jumps to its
-        /// end and runs OnComplete. Killing a killed tween does nothing.
-        /// </summary>
-        public void Kill(bool complete = false)
-        {
-            if (killed)
-            {
-                return;
-            }
-            if (complete)
-            {
-                ApplyEnd();
-                TweenRunner.Invoke(onComplete);
-                if (killed)
-                {
-                    return;
-                }
-            }
-            killed = true;
-            TweenRunner.Invoke(onKill);
-        }
-
         /// <summary>False once the tween is paused or killed (which includes completed).</summary>
         public bool IsPlaying()
         {
@@ -154,10 +131,10 @@ namespace DG.Tweening
                 return;
             }
             TweenRunner.Invoke(onComplete);
-            Kill();
+            this.Kill();
         }
 
-        private void ApplyEnd()
+        internal void ApplyEnd()
         {
             Apply(Evaluate(1f));
         }
@@ -378,10 +355,36 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        /// <summary>Stops advancing the tween where it is; it stays alive.</summary>
+        /// <summary>
+        /// Stops the tween for good and runs OnKill once. With complete set, it first jumps to its
+        /// end and runs OnComplete. Killing a killed or missing tween does nothing.
+        /// </summary>
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            if (t == null || t.killed)
+            {
+                return;
+            }
+            if (complete)
+            {
+                t.ApplyEnd();
+                TweenRunner.Invoke(t.onComplete);
+                if (t.killed)
+                {
+                    return;
+                }
+            }
+            t.killed = true;
+            TweenRunner.Invoke(t.onKill);
+        }
+
+        /// <summary>Stops advancing the tween where it is; it stays alive. A missing tween is left be.</summary>
         public static T Pause<T>(this T t) where T : Tween
         {
-            t.paused = true;
+            if (t != null)
+            {
+                t.paused = true;
+            }
             return t;
         }
     }
