@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -178,27 +179,28 @@ namespace selnero.sdk
                 return;
             }
             List<AdsBase> ads = getAds();
-            foreach (AdsBase ad in ads)
+            if (ads.Exists(ad => ad.getFullLoaded()))
             {
-                if (ad.getFullLoaded())
-                {
-                    answer(cb, AD_State.AD_LOAD_OK);
-                    return;
-                }
+                answer(cb, AD_State.AD_LOAD_OK);
+                return;
             }
-            loadFullAt(ads, 0, isSplash, cb);
+            loadAt(ads, 0, "loadFull", (ad, relay) => ad.loadFull(isSplash, relay), cb);
         }
 
-        private void loadFullAt(List<AdsBase> ads, int idx, bool isSplash, AdCallBack cb)
+        /// <summary>
+        /// Asks ads[idx] to load, and on its failure the next adapter, until one loads; what names
+        /// the load in the log.
+        /// </summary>
+        private void loadAt(List<AdsBase> ads, int idx, string what, Action<AdsBase, AdCallBack> load, AdCallBack cb)
         {
             if (idx >= ads.Count)
             {
-                Debug.Log("mysdk: AdsHelper loadFull all adapters failed");
+                Debug.Log("mysdk: AdsHelper " + what + " all adapters failed");
                 answer(cb, AD_State.AD_LOAD_FAIL);
                 return;
             }
             bool isAnswered = false;
-            ads[idx].loadFull(isSplash, delegate (AD_State state)
+            load(ads[idx], delegate (AD_State state)
             {
                 // An adapter answers each load once; a second answer is ignored.
                 if (isAnswered)
@@ -208,7 +210,7 @@ namespace selnero.sdk
                 isAnswered = true;
                 if (state == AD_State.AD_LOAD_FAIL)
                 {
-                    loadFullAt(ads, idx + 1, isSplash, cb);
+                    loadAt(ads, idx + 1, what, load, cb);
                 }
                 else
                 {
@@ -239,27 +241,7 @@ namespace selnero.sdk
                 answer(cb, AD_State.AD_LOAD_FAIL);
                 return false;
             }
-            foreach (AdsBase ad in getAds())
-            {
-                if (ad.getFullLoaded())
-                {
-                    AdRelay relay = new AdRelay(cb);
-                    if (ad.showFull(relay.onState))
-                    {
-                        Debug.Log("mysdk: AdsHelper showFull level=" + level + " by " + ad.getname());
-                        setTimeShowFull();
-                        relay.accept();
-                        return true;
-                    }
-                    relay.drop();
-                    Debug.Log("mysdk: AdsHelper showFull " + ad.getname() + " could not show");
-                    answer(cb, AD_State.AD_LOAD_FAIL);
-                    return false;
-                }
-            }
-            Debug.Log("mysdk: AdsHelper showFull no ad loaded");
-            answer(cb, AD_State.AD_LOAD_FAIL);
-            return false;
+            return showBy("showFull level=" + level, ad => ad.getFullLoaded(), (ad, relay) => ad.showFull(relay), cb);
         }
 
         /// <summary>
@@ -270,42 +252,12 @@ namespace selnero.sdk
         public void loadGift4ThisTurn(AdCallBack cb = null)
         {
             List<AdsBase> ads = getAds();
-            foreach (AdsBase ad in ads)
+            if (ads.Exists(ad => ad.getGiftLoaded()))
             {
-                if (ad.getGiftLoaded())
-                {
-                    answer(cb, AD_State.AD_LOAD_OK);
-                    return;
-                }
-            }
-            loadGiftAt(ads, 0, cb);
-        }
-
-        private void loadGiftAt(List<AdsBase> ads, int idx, AdCallBack cb)
-        {
-            if (idx >= ads.Count)
-            {
-                Debug.Log("mysdk: AdsHelper loadGift all adapters failed");
-                answer(cb, AD_State.AD_LOAD_FAIL);
+                answer(cb, AD_State.AD_LOAD_OK);
                 return;
             }
-            bool isAnswered = false;
-            ads[idx].loadGift(delegate (AD_State state)
-            {
-                if (isAnswered)
-                {
-                    return;
-                }
-                isAnswered = true;
-                if (state == AD_State.AD_LOAD_FAIL)
-                {
-                    loadGiftAt(ads, idx + 1, cb);
-                }
-                else
-                {
-                    answer(cb, state);
-                }
-            });
+            loadAt(ads, 0, "loadGift", (ad, relay) => ad.loadGift(relay), cb);
         }
 
         /// <summary>
@@ -316,20 +268,13 @@ namespace selnero.sdk
         public bool isGift4Show(bool isLoadIfNot = false)
         {
             List<AdsBase> ads = getAds();
-            foreach (AdsBase ad in ads)
+            if (ads.Exists(ad => ad.getGiftLoaded()))
             {
-                if (ad.getGiftLoaded())
-                {
-                    return true;
-                }
+                return true;
             }
             if (isLoadIfNot)
             {
-                bool isLoading = false;
-                foreach (AdsBase ad in ads)
-                {
-                    isLoading |= ad.isGiftLoading;
-                }
+                bool isLoading = ads.Exists(ad => ad.isGiftLoading);
                 bool isDue = tLastGiftReload < 0 || Time.time < tLastGiftReload
                     || Time.time - tLastGiftReload >= giftReloadInterval;
                 if (!isLoading && isDue)
@@ -348,27 +293,35 @@ namespace selnero.sdk
         /// </summary>
         public void showGift(AdCallBack cb)
         {
-            foreach (AdsBase ad in getAds())
+            showBy("showGift", ad => ad.getGiftLoaded(), (ad, relay) => ad.showGift(relay), cb);
+        }
+
+        /// <summary>
+        /// Shows through the first adapter whose ad isLoaded; what names the show in the log. An ad
+        /// put on screen, full-screen or rewarded, starts the full-screen quiet time. Returns false,
+        /// and cb learns AD_LOAD_FAIL, when no adapter has an ad loaded or that one could not show it.
+        /// </summary>
+        private bool showBy(string what, Func<AdsBase, bool> isLoaded, Func<AdsBase, AdCallBack, bool> show, AdCallBack cb)
+        {
+            AdsBase ad = getAds().Find(a => isLoaded(a));
+            if (ad == null)
             {
-                if (ad.getGiftLoaded())
-                {
-                    AdRelay relay = new AdRelay(cb);
-                    if (ad.showGift(relay.onState))
-                    {
-                        Debug.Log("mysdk: AdsHelper showGift by " + ad.getname());
-                        // The rewarded ad counts as the last ad for the full-screen interval.
-                        setTimeShowFull();
-                        relay.accept();
-                        return;
-                    }
-                    relay.drop();
-                    Debug.Log("mysdk: AdsHelper showGift " + ad.getname() + " could not show");
-                    answer(cb, AD_State.AD_LOAD_FAIL);
-                    return;
-                }
+                Debug.Log("mysdk: AdsHelper " + what + " no ad loaded");
+                answer(cb, AD_State.AD_LOAD_FAIL);
+                return false;
             }
-            Debug.Log("mysdk: AdsHelper showGift no ad loaded");
-            answer(cb, AD_State.AD_LOAD_FAIL);
+            AdRelay relay = new AdRelay(cb);
+            if (!show(ad, relay.onState))
+            {
+                relay.drop();
+                Debug.Log("mysdk: AdsHelper " + what + " " + ad.getname() + " could not show");
+                answer(cb, AD_State.AD_LOAD_FAIL);
+                return false;
+            }
+            Debug.Log("mysdk: AdsHelper " + what + " by " + ad.getname());
+            setTimeShowFull();
+            relay.accept();
+            return true;
         }
 
         /// <summary>

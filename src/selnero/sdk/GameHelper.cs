@@ -3,29 +3,10 @@ using UnityEngine;
 namespace selnero.sdk
 {
     /// <summary>
-    /// Scene helper for app-level actions. Before its Awake runs, Instance falls back to a scene
-    /// search.
+    /// Scene helper for app-level actions.
     /// </summary>
-    public class GameHelper : MonoBehaviour
+    public class GameHelper : Singleton<GameHelper>
     {
-        private static GameHelper _instance;
-        public static GameHelper Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = FindObjectOfType<GameHelper>();
-                }
-                return _instance;
-            }
-        }
-
-        void Awake()
-        {
-            _instance = this;
-        }
-
         /// <summary>
         /// Opens this game's store page: the market form on Android opens the store app, the
         /// https form elsewhere opens in a browser.
