@@ -136,6 +136,7 @@ public class BaseScreen : MonoBehaviour
 
     public void Reshow()
     {
+        isShowed = true;
         gameObject.SetActive(true);
         if (animator != null && showAnimationClip != null)
         {
@@ -226,6 +227,10 @@ public class BaseScreen : MonoBehaviour
         }
         else
         {
+            if (hideCompletedCallback != null)
+            {
+                hideCompletedCallback();
+            }
             gameObject.SetActive(false);
         }
         ScreenManager.Instance.ResetOrder();

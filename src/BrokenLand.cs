@@ -19,9 +19,9 @@ public class BrokenLand : BaseObstances
             {
                 return;
             }
-            // Target x is just past the edge: for Left, centre minus half width; for Right, centre
-            // plus half width plus 1. Width 2 at x 0 gives -1 or 2.
-            other.GetComponent<Character>().SetDir(charMoveDir, transform.position.x + (charMoveDir == MoveDir.Left ? (-(GetComponent<Collider2D>().bounds.size.x / 2 + 1f)) : (GetComponent<Collider2D>().bounds.size.x / 2)) + 1f, 0.05f);
+            // Target x is 1 past the edge: centre minus or plus half width plus 1. Width 2 at x 0
+            // gives -2 or 2.
+            other.GetComponent<Character>().SetDir(charMoveDir, transform.position.x + (charMoveDir == MoveDir.Left ? (-(GetComponent<Collider2D>().bounds.size.x / 2 + 1f)) : (GetComponent<Collider2D>().bounds.size.x / 2 + 1f)), 0.05f);
 
         }
         else if (other.CompareTag("Dog") || other.CompareTag("Soldier") || other.CompareTag("Boss") || other.CompareTag("PoliceMan"))

@@ -22,7 +22,7 @@ public class Chipboard : BaseObstances
                 return;
             }
             // Same destination as BrokenLand: just past the left or right edge.
-            other.GetComponent<Character>().SetDir(charMoveDir, transform.position.x + (charMoveDir == MoveDir.Left ? (-(GetComponent<Collider2D>().bounds.size.x / 2 + 1f)) : (GetComponent<Collider2D>().bounds.size.x / 2)) + 1f, 0.05f);
+            other.GetComponent<Character>().SetDir(charMoveDir, transform.position.x + (charMoveDir == MoveDir.Left ? (-(GetComponent<Collider2D>().bounds.size.x / 2 + 1f)) : (GetComponent<Collider2D>().bounds.size.x / 2 + 1f)), 0.05f);
         }
         else if (other.CompareTag("Dog") || other.CompareTag("Soldier") || other.CompareTag("Boss") || other.CompareTag("PoliceMan"))
         {

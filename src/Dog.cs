@@ -110,7 +110,7 @@ public class Dog : BaseEnemy
 
         CancelInvoke("Loop");
         // Stops 0.5 units short on the dog's side; duration is gap over speedAttack.
-        tween = transform.DOMoveX(target.position.x - 0.5f * transform.localScale.x, distance / speedAttack).SetEase(Ease.Linear).OnComplete(() =>
+        tween = transform.DOMoveX(target.position.x + 0.5f * transform.localScale.x, distance / speedAttack).SetEase(Ease.Linear).OnComplete(() =>
         {
             Move();
             CancelInvoke("Loop");

@@ -18,8 +18,9 @@ public class GoldTreasury : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D other)
     {
         // A chest can be collected only while Ground lies within 1.5 units below it.
-        if (other.CompareTag("Player") && IsEnable())
+        if (other.CompareTag("Player") && !isDie && IsEnable())
         {
+            isDie = true;
             SoundManager.Instance.PlaySound("treasury", 1);
             animator.SetInteger("State", 1);
             GameManager.Instance.AddBouns();
@@ -40,6 +41,7 @@ public class GoldTreasury : MonoBehaviour
     public void Destroy()
     {
         if (isDie) return;
+        isDie = true;
 
         animator.SetInteger("State", 2);
         Destroy(this.gameObject, 2);

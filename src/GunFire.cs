@@ -88,7 +88,7 @@ public class GunFire : BaseObstances
             // or below still burns.
             timeFire = timeFire - Time.fixedDeltaTime;
             // Fill height scales from 2.5 down to 0, e.g. half time left gives 1.25.
-            fill.size = new Vector2(fill.size.x, 2.5f * (timeFire / totalTime));
+            fill.size = new Vector2(fill.size.x, 2.5f * (Mathf.Max(timeFire, 0) / totalTime));
         }
     }
     public void stopFire()

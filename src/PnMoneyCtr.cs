@@ -57,11 +57,11 @@ public class PnMoneyCtr : MonoBehaviour
         var count1 = 0;
         var count2 = 0;
 
-        // Reuses inactive icons from fx in order. When an icon is busy, a copy is added to the
-        // list instead, so the pool grows as needed.
+        // Reuses inactive icons from fx in order. When an icon is busy or the list runs out, a
+        // copy is added to the list instead, so the pool grows as needed.
         while (count1 < Mathf.Clamp(value, 1, 10))
         {
-            if (!fx[count2].gameObject.activeSelf)
+            if (count2 < fx.Count && !fx[count2].gameObject.activeSelf)
             {
                 count1++;
                 fx[count2].sprite = isGold ? iconGold.sprite : iconCrystal.sprite;

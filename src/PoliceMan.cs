@@ -164,8 +164,8 @@ public class PoliceMan : BaseEnemy
         CancelInvoke("Loop");
         Invoke("ResumeMove",time);
         Invoke("Idle", 1f);
-        // atkDir 1 faces right (scale -1), 2 faces left, 3 plays the upward shot.
-        if (atkDir == 1 || atkDir == 2)
+        // atkDir 1 faces right (scale -1), -1 faces left, 3 plays the upward shot.
+        if (atkDir == 1 || atkDir == -1)
         {
             transform.localScale = new Vector3(atkDir==1?-1:1, 1, 1);
             animator.SetInteger("State", 2);

@@ -114,15 +114,15 @@ public class PopupGiftSkin : SingletonPopup<PopupGiftSkin>
 
         int countAll = listshirt.Count + listHair.Count + listshoes.Count + listbags.Count + listEar.Count;
         var countKey = PlayerPrefs.GetInt("key_count_ran_skin",0);
-        if (countKey < 5)
+        if (countKey < 5 && listshirt.Count > 0)
         {
             countAll = listshirt.Count;
         }
-        else if (countKey < 15)
+        else if (countKey < 15 && listshirt.Count + listHair.Count > 0)
         {
             countAll = listshirt.Count + listHair.Count;
         }
-        else if (countKey < 25)
+        else if (countKey < 25 && listshirt.Count + listHair.Count + listshoes.Count > 0)
         {
             countAll = listshirt.Count + listHair.Count + listshoes.Count;
         }
@@ -234,9 +234,9 @@ public class PopupGiftSkin : SingletonPopup<PopupGiftSkin>
             yield return new WaitForSeconds(1f);
         }
         Debug.Log("mysdk : clickx2 2");
+        waiting.gameObject.SetActive(false);
         if (!AdsHelper.Instance.isGift4Show())
         {
-            waiting.gameObject.SetActive(false);
             Debug.Log("mysdk : clickx2 no ads");
             yield break;
         }

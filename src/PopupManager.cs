@@ -122,7 +122,7 @@ public class PopupManager : MonoBehaviour
     {
         if (stack.Count > 0)
         {
-            for (int i = 1; i < stack.Count - 1; ++i)
+            for (int i = 1; i < stack.Count; ++i)
             {
                 stack[i].ChangeSortOrder(stack.Count - i - 1);
             }

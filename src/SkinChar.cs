@@ -14,10 +14,13 @@ public class SkinChar : BaseObstances
 	public int Earing = -1;
 	public int Bag = -1;
 
+	bool isGot;
+
 	public override void OnTriggerEnter2D(Collider2D other)
 	{
-		if(other.CompareTag(TagData.Chipboard))
+		if(other.CompareTag(TagData.Chipboard) && !isGot)
         {
+			isGot = true;
 			StartCoroutine(waitaniGetSkin());
         }
     }

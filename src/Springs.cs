@@ -73,7 +73,7 @@ public class Springs : BaseObstances {
         // ct is half the collider height, so this compares the character's feet with the pad
         // surface.
         if (other.transform.position.y - ct > transform.GetChild (0).position.y) {
-            if (other.CompareTag ("Dog") || other.CompareTag ("Soldier") || other.CompareTag ("Boss")) {
+            if (other.CompareTag ("Dog") || other.CompareTag ("Soldier") || other.CompareTag ("Boss") || other.CompareTag ("PoliceMan")) {
                 // Death is checked again after every yield, because the character can die while
                 // the coroutine is waiting.
                 if (other.GetComponent<BaseEnemy> ().isDie) { yield break; }
@@ -82,7 +82,7 @@ public class Springs : BaseObstances {
 
             while (Time.time - tm < 0.25f) {
                 yield return null;
-                if (other.CompareTag ("Dog") || other.CompareTag ("Soldier") || other.CompareTag ("Boss")) {
+                if (other.CompareTag ("Dog") || other.CompareTag ("Soldier") || other.CompareTag ("Boss") || other.CompareTag ("PoliceMan")) {
                     if (other.GetComponent<BaseEnemy> ().isDie) { yield break; }
                 }
                 if (other.CompareTag ("Player") && other.GetComponent<Character> ().isDie) { yield break; }
@@ -91,7 +91,7 @@ public class Springs : BaseObstances {
                     transform.GetChild (0).position.y + ct + 0.37f);
                 other.transform.position = pos;
             }
-            if (other.CompareTag ("Dog") || other.CompareTag ("Soldier") || other.CompareTag ("Boss")) {
+            if (other.CompareTag ("Dog") || other.CompareTag ("Soldier") || other.CompareTag ("Boss") || other.CompareTag ("PoliceMan")) {
                 if (other.GetComponent<BaseEnemy> ().isDie) { yield break; }
             }
             if (other.CompareTag ("Player") && other.GetComponent<Character> ().isDie) { yield break; }
@@ -100,8 +100,6 @@ public class Springs : BaseObstances {
             Jump (other, Direction.Left);
         } else if (other.CompareTag ("Dog") || other.CompareTag ("Soldier") || other.CompareTag ("Boss") || other.CompareTag ("PoliceMan")) {
             if (other.GetComponent<BaseEnemy> ().isDie) { yield break; }
-            // PoliceMan is only handled in this branch; the above-pad branch checks death for Dog,
-            // Soldier and Boss only.
             other.GetComponent<BaseEnemy> ().Goto (transform.position.x, () => {
                 if (other.GetComponent<BaseEnemy> ().isDie) { return; }
                 other.GetComponent<Animator> ().SetInteger ("State", 8);
@@ -136,8 +134,8 @@ public class Springs : BaseObstances {
         // character can reach in one second.
         var velocityToHit = StartVelocityForTime (other.transform.position, dir == Direction.Left ? target : target2, 1f, 1);
 
-        // Facing always uses target.x, even when the character is sent toward target2.
-        other.transform.localScale = target.x < other.transform.position.x ? new Vector3 (1, 1, 1) : new Vector3 (-1, 1, 1);
+        // Facing follows the target the character is sent toward.
+        other.transform.localScale = (dir == Direction.Left ? target : target2).x < other.transform.position.x ? new Vector3 (1, 1, 1) : new Vector3 (-1, 1, 1);
         rb.velocity = velocityToHit;
     }
 

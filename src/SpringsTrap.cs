@@ -58,8 +58,7 @@ public class SpringsTrap : BaseObstances {
     }
 
     /// <summary>
-    /// Unlike Springs, the hold on the pad does not check for death, so a dead character is still
-    /// pinned and launched.
+    /// A character that dies during the hold on the pad is let go and not launched.
     /// </summary>
     public IEnumerator Force (Collider2D other) {
         float tm = Time.time, ct = other.bounds.extents.y;
@@ -67,6 +66,7 @@ public class SpringsTrap : BaseObstances {
 
             while (Time.time - tm < 0.25f) {
                 yield return null;
+                if (other.CompareTag ("Player") ? other.GetComponent<Character> ().isDie : other.GetComponent<BaseEnemy> ().isDie) { yield break; }
                 Vector2 pos = new Vector2 (
                     other.transform.position.x,
                     transform.GetChild (0).position.y + ct + 0.37f);
@@ -107,8 +107,8 @@ public class SpringsTrap : BaseObstances {
         var rb = other.GetComponent<Rigidbody2D> ();
         var velocityToHit = StartVelocityForTime (other.transform.position, dir == Direction.Left ? target : target2, 1f, 1);
 
-        // Facing is always chosen from target.x, whichever target was used.
-        other.transform.localScale = target.x < other.transform.position.x ? new Vector3 (1, 1, 1) : new Vector3 (-1, 1, 1);
+        // Facing is chosen from the target that was used.
+        other.transform.localScale = (dir == Direction.Left ? target : target2).x < other.transform.position.x ? new Vector3 (1, 1, 1) : new Vector3 (-1, 1, 1);
         rb.velocity = velocityToHit;
     }
 

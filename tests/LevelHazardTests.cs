@@ -169,6 +169,19 @@ public class LevelHazardTests : LevelTest
     }
 
     [Fact]
+    public void A_chest_the_lava_breaks_gives_no_bonus()
+    {
+        Levels.Floor(lv, MoveDir.Right);
+        Walker(-1.5f);
+        Levels.Chest(lv, 0f, F + 0.3f);
+        Levels.AddBody(Levels.Lava(lv, 1f, F + 0.5f, 1.4f, 1f).gameObject, true);
+        Play(0f);
+        Until(() => Girl.isDie);
+        Assert.True(DiedOf("LavaPit"));
+        Assert.Equal(0, Sounds("treasury"));
+    }
+
+    [Fact]
     public void WaterLake_drowns_a_dog_and_cooled_by_water_lets_the_girl_through_to_the_door()
     {
         Levels.Floor(lv, MoveDir.Right);

@@ -207,6 +207,21 @@ public class PlayTests : GameTest
     }
 
     [Fact]
+    public void WithEveryShirtOwnedTheGiftIsAHair()
+    {
+        foreach (SkinOb shirt in GameManager.Instance.skinData.listShirts)
+        {
+            GameManager.Instance.gameData.unlocSkin(0, shirt.id);
+        }
+        PlayLevel(3);
+        Swipe(0, 3.5f, 2, 3.5f);
+        Wait(4);
+        Swipe(-4.2f, 3.5f, -2.4f, 3.5f);
+        Wait(12);
+        Assert.Contains("text txtTitle: NEW HAIR !!!", Show());
+    }
+
+    [Fact]
     public void GirlFirstIsKilledByTheDog()
     {
         PlayLevel(3);
