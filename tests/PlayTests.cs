@@ -12,6 +12,17 @@ public class PlayTests : GameTest
         Swipe(-2, 3, 2, 3);
     }
 
+    /// <summary>
+    /// Level 3's winning order: the bone for the dog first, then the girl, who takes the gift.
+    /// </summary>
+    static void BoneThenGirlLevel3()
+    {
+        Swipe(0, 3.5f, 2, 3.5f);
+        Wait(4);
+        Swipe(-4.2f, 3.5f, -2.4f, 3.5f);
+        Wait(12);
+    }
+
     void PlayLevel(int level)
     {
         PlayerPrefs.SetInt("CurrentLevel", level);
@@ -214,10 +225,7 @@ public class PlayTests : GameTest
             GameManager.Instance.gameData.unlocSkin(0, shirt.id);
         }
         PlayLevel(3);
-        Swipe(0, 3.5f, 2, 3.5f);
-        Wait(4);
-        Swipe(-4.2f, 3.5f, -2.4f, 3.5f);
-        Wait(12);
+        BoneThenGirlLevel3();
         Assert.Contains("text txtTitle: NEW HAIR !!!", Show());
     }
 
@@ -269,10 +277,7 @@ public class PlayTests : GameTest
     {
         PlayLevel(3);
         TestAds.Add();
-        Swipe(0, 3.5f, 2, 3.5f);
-        Wait(4);
-        Swipe(-4.2f, 3.5f, -2.4f, 3.5f);
-        Wait(12);
+        BoneThenGirlLevel3();
         Tap("btX2");
         Wait(1);
         int unlocked = 0;
