@@ -10,7 +10,7 @@ public class Bomb : BaseObstances
     /// Runs at most once, because isAttack is cleared right away. The object is destroyed after 0.9
     /// s so the effect can play.
     /// </summary>
-    public void Explorer()
+    public void Explode()
     {
         if (!isAttack)
         {

@@ -12,7 +12,7 @@ public class Detonators : BaseObstances
             {
                 // The first callback sets off the bomb and clears isAttack, so it fires once; the
                 // second only plays the lever animation.
-                bomb.Explorer();
+                bomb.Explode();
 
                 isAttack = false;
             }, () =>

@@ -52,7 +52,7 @@ public class GameData : MonoBehaviour
         return PlayerPrefs.GetInt("key_skindata_" + skinType + '_' + skinid, 0);
     }
 
-    public void unlocSkin(int skinType, int skinid)
+    public void unlockSkin(int skinType, int skinid)
     {
         PlayerPrefs.SetInt("key_skindata_" + skinType + '_' + skinid, 1);
     }

@@ -44,7 +44,7 @@ public class GameManager : MonoBehaviour
         this.resetGiftSkin();
         SoundManager.Instance.PauseSound();
         HanTut.reset4NewPlay();
-        LevelManager.Insatnce.LoadLevel(PrefsUtils.CurrentLevel);
+        LevelManager.Instance.LoadLevel(PrefsUtils.CurrentLevel);
 
         startTime = Time.time;
 
@@ -129,7 +129,7 @@ public class GameManager : MonoBehaviour
 
     public void Home()
     {
-        LevelManager.Insatnce.KillLevel();
+        LevelManager.Instance.KillLevel();
         SingletonScreen<PlayScreen>.Instance.finishScr();
         playState = GamePlayState.None;
         SoundManager.Instance.PauseMusic();

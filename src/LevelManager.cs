@@ -4,13 +4,13 @@ using UnityEngine;
 
 public class LevelManager : MonoBehaviour
 {
-    public static LevelManager Insatnce;
+    public static LevelManager Instance;
 
     GameObject curLv;
 
     void Awake()
     {
-        Insatnce = this;
+        Instance = this;
     }
 
     public void LoadLevel(int lv)

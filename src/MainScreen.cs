@@ -49,7 +49,7 @@ public class MainScreen : SingletonScreen<MainScreen>
         btOnlineGift.onClick.AddListener(onclickOnlineGift);
         btDailyquest.onClick.AddListener(onclickDailyQuest);
         
-        btRemoveAdsPack.onClick.AddListener(onclickRemoveAdsPAck);
+        btRemoveAdsPack.onClick.AddListener(onclickRemoveAdsPack);
 
         moneyCtr.goldClick = () =>
         {
@@ -250,7 +250,7 @@ public class MainScreen : SingletonScreen<MainScreen>
         PopupDailyQuest.Instance.Show(this);
     }
 
-    void onclickRemoveAdsPAck()
+    void onclickRemoveAdsPack()
     {
         PackRemoveAds.Instance.Show(this);
     }

@@ -117,10 +117,10 @@ public class PopupFirstIAP : SingletonPopup<PopupFirstIAP>
             {
                 PlayerPrefs.SetInt("is_buy_first",1);
 
-                GameManager.Instance.gameData.unlocSkin((int)GameManager.Instance.skinData.listShirts[idxShirt].typeskin, GameManager.Instance.skinData.listShirts[idxShirt].id);
-                GameManager.Instance.gameData.unlocSkin((int)GameManager.Instance.skinData.listHair[idxHair].typeskin, GameManager.Instance.skinData.listHair[idxHair].id);
-                GameManager.Instance.gameData.unlocSkin((int)GameManager.Instance.skinData.listShoes[idxShoes].typeskin, GameManager.Instance.skinData.listShoes[idxShoes].id);
-                GameManager.Instance.gameData.unlocSkin((int)GameManager.Instance.skinData.listEarRings[idxEarRings].typeskin, GameManager.Instance.skinData.listEarRings[idxEarRings].id);
+                GameManager.Instance.gameData.unlockSkin((int)GameManager.Instance.skinData.listShirts[idxShirt].typeskin, GameManager.Instance.skinData.listShirts[idxShirt].id);
+                GameManager.Instance.gameData.unlockSkin((int)GameManager.Instance.skinData.listHair[idxHair].typeskin, GameManager.Instance.skinData.listHair[idxHair].id);
+                GameManager.Instance.gameData.unlockSkin((int)GameManager.Instance.skinData.listShoes[idxShoes].typeskin, GameManager.Instance.skinData.listShoes[idxShoes].id);
+                GameManager.Instance.gameData.unlockSkin((int)GameManager.Instance.skinData.listEarRings[idxEarRings].typeskin, GameManager.Instance.skinData.listEarRings[idxEarRings].id);
 
                 GameManager.Instance.gameData.useSkin((int)GameManager.Instance.skinData.listShirts[idxShirt].typeskin, GameManager.Instance.skinData.listShirts[idxShirt].id);
                 GameManager.Instance.gameData.useSkin((int)GameManager.Instance.skinData.listHair[idxHair].typeskin, GameManager.Instance.skinData.listHair[idxHair].id);

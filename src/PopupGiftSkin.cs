@@ -41,7 +41,7 @@ public class PopupGiftSkin : SingletonPopup<PopupGiftSkin>
         PlayerPrefs.SetInt("key_count_ran_skin", count);
         randomSkin();
 
-        StartCoroutine(waitWhowbtNext(WaitTime));
+        StartCoroutine(waitShowbtNext(WaitTime));
         AdsHelper.Instance.hideBanner(0);
     }
 
@@ -62,7 +62,7 @@ public class PopupGiftSkin : SingletonPopup<PopupGiftSkin>
         gemv = gemrcv;
         base.Show();
     }
-    IEnumerator waitWhowbtNext(float twait)
+    IEnumerator waitShowbtNext(float twait)
     {
         yield return new WaitForSeconds(0.01f);
         changeSkinGirl();
@@ -245,7 +245,7 @@ public class PopupGiftSkin : SingletonPopup<PopupGiftSkin>
             if (state == AD_State.AD_REWARD_OK)
             {
                 AdsHelper.Instance.setTimeShowFull();
-                GameManager.Instance.gameData.unlocSkin(skinType, skinId);
+                GameManager.Instance.gameData.unlockSkin(skinType, skinId);
                 GameManager.Instance.gameData.useSkin(skinType, skinId);
                 QuestManager.Instance.updateQuest(MissionType.Get_kind_in_play, 1);
                 btX2.interactable = false;

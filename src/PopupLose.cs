@@ -21,7 +21,7 @@ public class PopupLose : SingletonPopup<PopupLose>
         btHome.onClick.AddListener(() => {
             Hide();
             AdsHelper.Instance.hideBanner(1);
-            LevelManager.Insatnce.KillLevel();
+            LevelManager.Instance.KillLevel();
             playscreen.finishScr();
             FIRhelper.logEvent("click_home_lose");
         });

@@ -56,7 +56,7 @@ public class PopupManager : MonoBehaviour
     /// An existing popup is tried first, then the prefab list. If no prefab matches, ob stays null
     /// and the final GetComponent call throws.
     /// </summary>
-    public T checkAndInstantiateOrefab<T>()
+    public T checkAndInstantiatePrefab<T>()
     {
         GameObject ob = null;
 

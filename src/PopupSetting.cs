@@ -22,7 +22,7 @@ public class PopupSetting : SingletonPopup<PopupSetting>
         });
         btSound.onClick.AddListener(()=>
         {
-            onclcikSound();
+            onclickSound();
         });
         btMusic.onClick.AddListener(()=>
         {
@@ -69,7 +69,7 @@ public class PopupSetting : SingletonPopup<PopupSetting>
             btMusic.transform.GetChild(0).GetComponent<Image>().sprite = spMusic[0];
         }
     }
-    void onclcikSound()
+    void onclickSound()
     {
         if (GameManager.Instance.audio.SoundOn == 0)
         {

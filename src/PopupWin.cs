@@ -28,7 +28,7 @@ public class PopupWin : SingletonPopup<PopupWin>
         {
             Hide();
             AdsHelper.Instance.hideBanner(1);
-            LevelManager.Insatnce.KillLevel();
+            LevelManager.Instance.KillLevel();
             if(playscreen!=null)
             {
                 playscreen.finishScr();
@@ -71,7 +71,7 @@ public class PopupWin : SingletonPopup<PopupWin>
             icFree.SetActive(true);
             btX2.interactable = true;
         }
-        StartCoroutine(waitWhowbtNext(twait));
+        StartCoroutine(waitShowbtNext(twait));
 
         // The base reward is added here, in Start. The x2 callback adds the same amounts again, so
         // the total comes to double.
@@ -148,7 +148,7 @@ public class PopupWin : SingletonPopup<PopupWin>
     /// The scale is set to zero before activation so the button's animation can grow it in from
     /// nothing.
     /// </summary>
-    IEnumerator waitWhowbtNext(float twait)
+    IEnumerator waitShowbtNext(float twait)
     {
         yield return new WaitForSeconds(twait);
         btNext.transform.localScale = Vector3.zero;

@@ -41,7 +41,7 @@ public class ShopScreen : SingletonScreen<ShopScreen>
     int[] salegem = new int[] { 0, 83, 60, 28, 0 };
 
     /// <summary>
-    /// Set by Show(int) before the screen starts; onStart passes it to onclicTab, which indexes
+    /// Set by Show(int) before the screen starts; onStart passes it to onclickTab, which indexes
     /// arrays with it, so it must be 0 or 1 by then.
     /// </summary>
     int tab = -1;
@@ -60,8 +60,8 @@ public class ShopScreen : SingletonScreen<ShopScreen>
         btBack.onClick.AddListener(delegate { GameManager.Instance.audio.PlaySound("click"); finishScr();  });
 
 
-        pnTab.GetChild(0).GetComponent<Button>().onClick.AddListener(delegate { onclicTab(0,true); }) ;
-        pnTab.GetChild(1).GetComponent<Button>().onClick.AddListener(delegate { onclicTab(1, true); });
+        pnTab.GetChild(0).GetComponent<Button>().onClick.AddListener(delegate { onclickTab(0,true); }) ;
+        pnTab.GetChild(1).GetComponent<Button>().onClick.AddListener(delegate { onclickTab(1, true); });
 
 
         // Listeners are added here and never removed, so these init methods must run only once per
@@ -89,7 +89,7 @@ public class ShopScreen : SingletonScreen<ShopScreen>
         base.onStart();
 
         moneyCtr.updateMoney();
-        onclicTab(tab,false);
+        onclickTab(tab,false);
 
         AdsHelper.Instance.loadGift4ThisTurn();
     }
@@ -108,7 +108,7 @@ public class ShopScreen : SingletonScreen<ShopScreen>
     /// tab must be 0 or 1: the other tab is reached as 1 - tab, and any other value goes out of
     /// range.
     /// </summary>
-    private void onclicTab(int tab,bool isplaysound)
+    private void onclickTab(int tab,bool isplaysound)
     {
         string[] skuanalytic = new string[] { "shop_gold_show", "shop_gem_show" };
         FIRhelper.logEvent(skuanalytic[tab]);

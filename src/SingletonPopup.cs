@@ -14,7 +14,7 @@ public class SingletonPopup<T> : BasePopup where T : BasePopup
         {
             if (_instance == null)
             {
-                _instance = PopupManager.Instance.checkAndInstantiateOrefab<T>();
+                _instance = PopupManager.Instance.checkAndInstantiatePrefab<T>();
             }
             return _instance;
         }

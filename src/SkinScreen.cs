@@ -55,23 +55,23 @@ public class SkinScreen : SingletonScreen<SkinScreen>
         // pnTabSelected child.
         pnTab.GetChild(0).GetComponent<Button>().onClick.AddListener(() =>
         {
-            onclicTab(SkinType.Shirt);
+            onclickTab(SkinType.Shirt);
         });
         pnTab.GetChild(1).GetComponent<Button>().onClick.AddListener(() =>
         {
-            onclicTab(SkinType.Hair);
+            onclickTab(SkinType.Hair);
         });
         pnTab.GetChild(2).GetComponent<Button>().onClick.AddListener(() =>
         {
-            onclicTab(SkinType.Shoes);
+            onclickTab(SkinType.Shoes);
         });
         pnTab.GetChild(3).GetComponent<Button>().onClick.AddListener(() =>
         {
-            onclicTab(SkinType.Bag);
+            onclickTab(SkinType.Bag);
         });
         pnTab.GetChild(4).GetComponent<Button>().onClick.AddListener(() =>
         {
-            onclicTab(SkinType.Earing);
+            onclickTab(SkinType.Earing);
         });
         // Every tab is built once here, so the item buttons are wired only once. Later refreshes
         // pass isInit false and skip that wiring.
@@ -93,7 +93,7 @@ public class SkinScreen : SingletonScreen<SkinScreen>
             moneyCtr.GetComponent<RectTransform>().anchorMin -= new Vector2(0, ScreenManager.dytouch);
             moneyCtr.GetComponent<RectTransform>().anchorMax -= new Vector2(0, ScreenManager.dytouch);
         }
-        onclicTab(tab, false);
+        onclickTab(tab, false);
         // Screens narrower than 4:7 shrink the tab cells proportionally. For example, 9:16 gives
         // 0.5625 × 7 / 4 ≈ 0.984, so the 125×65 cells become about 123×64.
         float screenRatio = (float)Screen.width / (float)Screen.height;
@@ -130,7 +130,7 @@ public class SkinScreen : SingletonScreen<SkinScreen>
         GameManager.Instance.audio.PlaySound("click");
         SingletonScreen<ShopScreen>.Instance.Show(tab);
     }
-    void onclicTab(SkinType tab, bool isplaysound = true)
+    void onclickTab(SkinType tab, bool isplaysound = true)
     {
         // The event name is picked by the SkinType index, so it depends on the same enum order as
         // the tab buttons.
@@ -246,7 +246,7 @@ public class SkinScreen : SingletonScreen<SkinScreen>
             });
         }
     }
-    void refressItemSkin(SkinOb skin, int idx)
+    void refreshItemSkin(SkinOb skin, int idx)
     {
         Transform listM = scrollContent[(int)skin.typeskin].GetChild(0).GetChild(0);
         if (listM.childCount > idx)
@@ -385,7 +385,7 @@ public class SkinScreen : SingletonScreen<SkinScreen>
                 // The balance is checked before deducting, so gold never drops below zero through
                 // this path.
                 GameManager.Instance.gameData.addGold(-skin.price);
-                GameManager.Instance.gameData.unlocSkin((int)skin.typeskin, skin.id);
+                GameManager.Instance.gameData.unlockSkin((int)skin.typeskin, skin.id);
                 moneyCtr.updateMoney();
                 skin.checkStatus();
                 onclickUse(skin, idxpack, false);
@@ -405,7 +405,7 @@ public class SkinScreen : SingletonScreen<SkinScreen>
             if (GameManager.Instance.gameData.crystal >= skin.price)
             {
                 GameManager.Instance.gameData.addCrystal(-skin.price);
-                GameManager.Instance.gameData.unlocSkin((int)skin.typeskin, skin.id);
+                GameManager.Instance.gameData.unlockSkin((int)skin.typeskin, skin.id);
                 moneyCtr.updateMoney();
                 skin.checkStatus();
                
@@ -441,7 +441,7 @@ public class SkinScreen : SingletonScreen<SkinScreen>
             if (state == AD_State.AD_REWARD_OK)
             {
               
-                GameManager.Instance.gameData.unlocSkin((int)skin.typeskin, skin.id);
+                GameManager.Instance.gameData.unlockSkin((int)skin.typeskin, skin.id);
               
                 skin.checkStatus();
                 onclickUse(skin, idxpack, false);

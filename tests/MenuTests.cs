@@ -98,7 +98,7 @@ public class MenuTests : GameTest
     [Fact]
     public void SkinTabsPreviewOnceAndEquippingEarringFiveDressesTheMenuGirl()
     {
-        GameManager.Instance.gameData.unlocSkin((int)SkinType.Earing, 5);
+        GameManager.Instance.gameData.unlockSkin((int)SkinType.Earing, 5);
         Start();
         Tap("btSkin");
         SkinScreen scr = SkinScreen.Instance;

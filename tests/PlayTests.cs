@@ -222,7 +222,7 @@ public class PlayTests : GameTest
     {
         foreach (SkinOb shirt in GameManager.Instance.skinData.listShirts)
         {
-            GameManager.Instance.gameData.unlocSkin(0, shirt.id);
+            GameManager.Instance.gameData.unlockSkin(0, shirt.id);
         }
         PlayLevel(3);
         BoneThenGirlLevel3();
