@@ -14,10 +14,10 @@ public class Bone : BaseObstances
     {
         // Three downward rays at both edges and the centre; any one reaching Ground within 1.5
         // units counts as resting on ground.
-        RaycastHit2D cho = Physics2D.Raycast(transform.position + new Vector3(this.col.bounds.size.x / 2 - 0.1f, 0), new Vector2(0, -this.col.bounds.size.y), 1.5f, LayerMask.GetMask("Ground"));
-        RaycastHit2D cho1 = Physics2D.Raycast(transform.position - new Vector3(this.col.bounds.size.x / 2 - 0.1f, 0), new Vector2(0, -this.col.bounds.size.y), 1.5f, LayerMask.GetMask("Ground"));
-        RaycastHit2D cho2 = Physics2D.Raycast(transform.position, new Vector2(0, -this.col.bounds.size.y), 1.5f, LayerMask.GetMask("Ground"));
-        return (cho.collider != null || cho1.collider != null || cho2.collider != null);
+        RaycastHit2D rayFoot = Physics2D.Raycast(transform.position + new Vector3(this.col.bounds.size.x / 2 - 0.1f, 0), new Vector2(0, -this.col.bounds.size.y), 1.5f, LayerMask.GetMask("Ground"));
+        RaycastHit2D rayFoot1 = Physics2D.Raycast(transform.position - new Vector3(this.col.bounds.size.x / 2 - 0.1f, 0), new Vector2(0, -this.col.bounds.size.y), 1.5f, LayerMask.GetMask("Ground"));
+        RaycastHit2D rayFoot2 = Physics2D.Raycast(transform.position, new Vector2(0, -this.col.bounds.size.y), 1.5f, LayerMask.GetMask("Ground"));
+        return (rayFoot.collider != null || rayFoot1.collider != null || rayFoot2.collider != null);
     }
     public override void Destroy()
     {

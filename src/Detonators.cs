@@ -25,9 +25,9 @@ public class Detonators : BaseObstances
     {
         // Rays begin at both edges and the centre, each pointing down to just below the bottom,
         // cast at most 1 unit.
-        RaycastHit2D cho = Physics2D.Raycast(transform.position + new Vector3(col.bounds.size.x / 2, 0), new Vector2(0, -(col.bounds.size.y / 2) - 0.025f), 1f, LayerMask.GetMask("Ground"));
-        RaycastHit2D cho1 = Physics2D.Raycast(transform.position - new Vector3(col.bounds.size.x / 2, 0), new Vector2(0, -(col.bounds.size.y / 2) - 0.025f), 1f, LayerMask.GetMask("Ground"));
-        RaycastHit2D cho2 = Physics2D.Raycast(transform.position, new Vector2(0, -(col.bounds.size.y / 2) - 0.025f), 1f, LayerMask.GetMask("Ground"));
-        return (cho.collider != null || cho1.collider != null || cho2.collider != null);
+        RaycastHit2D rayFoot = Physics2D.Raycast(transform.position + new Vector3(col.bounds.size.x / 2, 0), new Vector2(0, -(col.bounds.size.y / 2) - 0.025f), 1f, LayerMask.GetMask("Ground"));
+        RaycastHit2D rayFoot1 = Physics2D.Raycast(transform.position - new Vector3(col.bounds.size.x / 2, 0), new Vector2(0, -(col.bounds.size.y / 2) - 0.025f), 1f, LayerMask.GetMask("Ground"));
+        RaycastHit2D rayFoot2 = Physics2D.Raycast(transform.position, new Vector2(0, -(col.bounds.size.y / 2) - 0.025f), 1f, LayerMask.GetMask("Ground"));
+        return (rayFoot.collider != null || rayFoot1.collider != null || rayFoot2.collider != null);
     }
 }

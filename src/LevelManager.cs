@@ -26,36 +26,36 @@ public class LevelManager : MonoBehaviour
 
         int mode = PlayerPrefs.GetInt("mode_level", 0);
 
-        GameObject o2 = null;
+        GameObject prefab = null;
 
         if (mode == 0)
         {
-            o2 = Resources.Load<GameObject>("Level/easy/Level_" + lv);
+            prefab = Resources.Load<GameObject>("Level/easy/Level_" + lv);
         }
         else if (mode == 1) {
-            o2 = Resources.Load<GameObject>("Level/medium/Level_" + lv);
+            prefab = Resources.Load<GameObject>("Level/medium/Level_" + lv);
         }
         else if (mode == 2) {
-            o2 = Resources.Load<GameObject>("Level/hard/Level_" + lv);
+            prefab = Resources.Load<GameObject>("Level/hard/Level_" + lv);
         }
         else
         {
-            o2 = Resources.Load<GameObject>("Level/levelpkg/Level_" + lv);
+            prefab = Resources.Load<GameObject>("Level/levelpkg/Level_" + lv);
         }
 
         // If the mode's prefab is missing, it falls back to the shared Level folder with the
         // stored or a random id. This loops until one loads, so a stored id with no prefab never
         // ends.
-        while (o2 == null)
+        while (prefab == null)
         {
             lv = PrefsUtils.CurrentLevelId == 0 ? UnityEngine.Random.Range(1, 100) : PrefsUtils.CurrentLevelId;
-            o2 = Resources.Load<GameObject>("Level/Level_" + lv);
+            prefab = Resources.Load<GameObject>("Level/Level_" + lv);
         }
 
         // The id actually loaded is stored, so later loads past 100 repeat the same level.
         PrefsUtils.CurrentLevelId = lv;
 
-        curLv = Instantiate(o2);
+        curLv = Instantiate(prefab);
         SingletonScreen<PlayScreen>.Instance.UpdateLevel();
     }
 

@@ -30,10 +30,10 @@ public class PoliceMan : BaseEnemy
         }
         if (!isCatchingEnemy)
         {
-            RaycastHit2D[] hitss = new RaycastHit2D[2];
-            Physics2D.RaycastNonAlloc(transform.position, Vector2.right, hitss, 10f);
+            RaycastHit2D[] hits = new RaycastHit2D[2];
+            Physics2D.RaycastNonAlloc(transform.position, Vector2.right, hits, 10f);
             // The first hit may be the policeman's own collider, so the second is used instead.
-            RaycastHit2D hit = (hitss[0].collider != null && hitss[0].collider.gameObject != gameObject) ? hitss[0] : hitss[1];
+            RaycastHit2D hit = (hits[0].collider != null && hits[0].collider.gameObject != gameObject) ? hits[0] : hits[1];
 
             if (hit.collider != null && IsAttack(hit.transform))
             {
@@ -43,9 +43,9 @@ public class PoliceMan : BaseEnemy
                 PauseMove();
             }
 
-            hitss = new RaycastHit2D[2];
-            Physics2D.RaycastNonAlloc(transform.position, -Vector2.right, hitss, 10f);
-            hit = (hitss[0].collider != null && hitss[0].collider.gameObject != gameObject) ? hitss[0] : hitss[1];
+            hits = new RaycastHit2D[2];
+            Physics2D.RaycastNonAlloc(transform.position, -Vector2.right, hits, 10f);
+            hit = (hits[0].collider != null && hits[0].collider.gameObject != gameObject) ? hits[0] : hits[1];
 
             // The left scan applies only if the right scan found no target, so the right side wins
             // ties.

@@ -130,14 +130,14 @@ public class PopupDailyQuest : SingletonPopup<PopupDailyQuest>
     }
 
     /// <summary>
-    /// isInt true also fills the fixed fields: icon, name and reward. False redraws only the
+    /// isInit true also fills the fixed fields: icon, name and reward. False redraws only the
     /// progress bar and the button.
     /// </summary>
-    private void initItem(Transform item, int idx, bool isInt)
+    private void initItem(Transform item, int idx, bool isInit)
     {
         QuestOb obmission = QuestManager.Instance.questData.QuestList[idx];
 
-        if (isInt)
+        if (isInit)
         {
             item.Find("Ic").GetChild(0).GetComponent<Image>().sprite = obmission.icQuest;
             item.Find("Name").GetComponent<Text>().text = obmission.name;
@@ -155,7 +155,7 @@ public class PopupDailyQuest : SingletonPopup<PopupDailyQuest>
             item.Find("progress1").GetComponent<Image>().fillAmount = 1;
         }
         item.Find("Txtprg").GetComponent<Text>().text = obmission.currValue+"/"+obmission.require;
-        if (isInt)
+        if (isInit)
         {
             if (obmission.rcv.diamond>0)
             {

@@ -60,10 +60,10 @@ public class PopupOnlineGift : SingletonPopup<PopupOnlineGift>
             initItem(item, i, true);
         }
     }
-    void initItem(Transform item, int idx, bool isInt)
+    void initItem(Transform item, int idx, bool isInit)
     {
         OnlineGiftOb mission = OnlineGiftManager.Instance.onlineData.ListMission[idx];
-        if (isInt)
+        if (isInit)
         {
             if (mission.money > 0)
             {

@@ -22,10 +22,10 @@ public class Soldier : BaseEnemy
             time = time - Time.deltaTime;
             return;
         }
-        RaycastHit2D[] hitss = new RaycastHit2D[2];
-        Physics2D.RaycastNonAlloc(transform.position, transform.right, hitss, distance, atkMask);
+        RaycastHit2D[] hits = new RaycastHit2D[2];
+        Physics2D.RaycastNonAlloc(transform.position, transform.right, hits, distance, atkMask);
         // The first hit may be the soldier itself, so the second is taken instead.
-        RaycastHit2D hit = (hitss[0].collider!=null && hitss[0].collider.gameObject!= gameObject)?hitss[0]:hitss[1];
+        RaycastHit2D hit = (hits[0].collider!=null && hits[0].collider.gameObject!= gameObject)?hits[0]:hits[1];
         // The upper ray, 1.75 above, catches a failed player who is standing still, but only if it
         // is nearer than the body-height hit.
         RaycastHit2D hit1 = Physics2D.Raycast(transform.position + new Vector3(0, 1.75f), transform.right, distance, atkMask);
@@ -34,20 +34,20 @@ public class Soldier : BaseEnemy
             atkDir = 1;
             Attack();
         }
-        hitss = new RaycastHit2D[2];
+        hits = new RaycastHit2D[2];
         // Mirrors the right-side check; later directions overwrite atkDir, so when several fire in
         // one frame the last one decides the shot.
-        Physics2D.RaycastNonAlloc(transform.position, transform.right*new Vector2(-1,1), hitss, distance, atkMask);
-        hit = (hitss[0].collider != null && hitss[0].collider.gameObject != gameObject) ? hitss[0] : hitss[1];
+        Physics2D.RaycastNonAlloc(transform.position, transform.right*new Vector2(-1,1), hits, distance, atkMask);
+        hit = (hits[0].collider != null && hits[0].collider.gameObject != gameObject) ? hits[0] : hits[1];
         hit1 = Physics2D.Raycast(transform.position + new Vector3(0, 1.75f), transform.right * new Vector2(-1, 1), distance, atkMask);
         if ((hit.collider != null && IsAttack(hit.transform)) || (hit1.collider != null && IsAttack(hit1.transform, true) && (hit.collider == null || (hit.point.x < hit1.point.x))))
         {
             atkDir = 2;
             Attack();
         }
-        hitss = new RaycastHit2D[2];
-        Physics2D.RaycastNonAlloc(transform.position, transform.up, hitss, distance, atkMask);
-        hit = (hitss[0].collider != null && hitss[0].collider.gameObject != gameObject) ? hitss[0] : hitss[1];
+        hits = new RaycastHit2D[2];
+        Physics2D.RaycastNonAlloc(transform.position, transform.up, hits, distance, atkMask);
+        hit = (hits[0].collider != null && hits[0].collider.gameObject != gameObject) ? hits[0] : hits[1];
         if (hit.collider != null && IsAttack(hit.transform))
         {
             atkDir = 3;
