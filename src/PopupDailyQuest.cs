@@ -43,7 +43,7 @@ public class PopupDailyQuest : SingletonPopup<PopupDailyQuest>
 
     private void initpop()
     {
-        float aspect = (float)UnityEngine.Screen.width /(float) UnityEngine.Screen.height;
+        float aspect = (float)Screen.width / Screen.height;
         float scale = 1;
         // Shrinks rows on screens narrower than 4:7. Example: 720x1440 gives 0.5*7 = 3.5, scale
         // 3.5/4 = 0.875 and cells of 507.5x105.

@@ -32,15 +32,15 @@ public class PopupOnlineGift : SingletonPopup<PopupOnlineGift>
     }
     void initpop()
     {
-        float h = (float)Screen.width/ (float)Screen.height;
+        float aspect = (float)Screen.width / Screen.height;
         float ratio = 1;
-        if (h*7 < 4)
+        if (aspect*7 < 4)
         {
-            ratio = h * 7 / 4;
+            ratio = aspect * 7 / 4;
         }
         if (ratio < 1)
         {
-            (containList.GetComponent<GridLayoutGroup>()).cellSize = new Vector2(190 * ratio, 277 * ratio);
+            containList.GetComponent<GridLayoutGroup>().cellSize = new Vector2(190 * ratio, 277 * ratio);
         }
         
         Transform temp = containList.GetChild(0);

@@ -70,7 +70,7 @@ public class RopeCutter : MonoBehaviour {
 				prepoint =worldPos;
 				if (check != null) {
 					for (int i = 0; i < check.Length; i++) {
-						if ((bool) (!check[i])) { continue;}
+						if (!check[i]) { continue;}
 						// Only colliders tagged rope2D whose name contains "Point" are cut.
 						if (check[i].collider.gameObject.name.Contains ("Point") && cutting && check[i].collider.CompareTag ("rope2D")) {
 							check[i].collider.GetComponent<DistanceJoint2D> ().enabled = false;
@@ -78,7 +78,7 @@ public class RopeCutter : MonoBehaviour {
 							// afterwards.
 							check[i].collider.isTrigger = true;
 							check[i].collider.GetComponentInParent<Rope2D> ().Cutting ();
-							if ((bool) cutFX) {
+							if (cutFX) {
 								Destroy (Instantiate (cutFX, check[i].collider.transform.position, Quaternion.identity), 1);
 							}
 							lastCutTime = Time.time;

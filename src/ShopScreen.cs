@@ -143,7 +143,7 @@ public class ShopScreen : SingletonScreen<ShopScreen>
         Transform pnScrollMoney = scrollContent[0].GetChild(0).GetChild(0);
         // Cells keep their 320x390 size unless the screen is narrower than 4:7. For example, at
         // 9:20 the ratio is 0.45, 0.45*7/4 = 0.7875, so cells become about 252x307.
-        float ratio= (((float)Screen.width) / ((float)Screen.height));
+        float ratio= (float)Screen.width / Screen.height;
 
         float ratiocel = 1;
         if (ratio * 7.0f < 4.0f)
@@ -238,7 +238,7 @@ public class ShopScreen : SingletonScreen<ShopScreen>
     {
         // Mirrors initMoneyTab, using the gem sprites, the gem SKUs and the crystal amount.
         Transform pnScrollGem = scrollContent[1].GetChild(0).GetChild(0);
-        float ratio = (((float)Screen.width) / ((float)Screen.height));
+        float ratio = (float)Screen.width / Screen.height;
 
         float ratiocel = 1;
         if (ratio * 7.0f < 4.0f)

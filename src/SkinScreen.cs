@@ -96,7 +96,7 @@ public class SkinScreen : SingletonScreen<SkinScreen>
         onclickTab(tab, false);
         // Screens narrower than 4:7 shrink the tab cells proportionally. For example, 9:16 gives
         // 0.5625 × 7 / 4 ≈ 0.984, so the 125×65 cells become about 123×64.
-        float screenRatio = (float)Screen.width / (float)Screen.height;
+        float screenRatio = (float)Screen.width / Screen.height;
         float ratiocell = 1;
 
         if ((screenRatio * 7) < (4f))
@@ -153,7 +153,7 @@ public class SkinScreen : SingletonScreen<SkinScreen>
 
     void initSkinTab(SkinType type)
     {
-        float screenRatio = (float)Screen.width / (float)Screen.height;
+        float screenRatio = (float)Screen.width / Screen.height;
         float ratiocell = 1;
 
         // Item cells use the same 4:7 width cap as the tab cells.
