@@ -32,23 +32,22 @@ public class ChangeClothes : MonoBehaviour
 
     public void initSkin()
     {
-        // Stored skin ids are 1-based, so subtract 1 for the list index. Slots: 0 shirt, 1 hair, 2
-        // shoes, 3 bag, 4 earring.
-        int idShirt = GameManager.Instance.gameData.getSkinUse(0) - 1;
+        // Stored skin ids are 1-based, so subtract 1 for the list index.
+        int idShirt = GameManager.Instance.gameData.getSkinUse((int)SkinType.Shirt) - 1;
         var spShirt = GameManager.Instance.skinData.listShirts[idShirt].spSkin;
         // The shirt entry supplies three sprites: two shirt parts and the skirt.
         SetShirt(spShirt[0], spShirt[1], spShirt[2]);
 
-        int idHair = GameManager.Instance.gameData.getSkinUse(1) - 1;
+        int idHair = GameManager.Instance.gameData.getSkinUse((int)SkinType.Hair) - 1;
         var spHair = GameManager.Instance.skinData.listHair[idHair].spSkin;
         // The second hair sprite goes to the hat renderer.
         SetHair(spHair[0], spHair[1]);
 
-        int idShoes = GameManager.Instance.gameData.getSkinUse(2) - 1;
+        int idShoes = GameManager.Instance.gameData.getSkinUse((int)SkinType.Shoes) - 1;
         var spShoes = GameManager.Instance.skinData.listShoes[idShoes].spSkin;
         SetShoes(spShoes[0]);
 
-        int idBag = GameManager.Instance.gameData.getSkinUse(3) - 1;
+        int idBag = GameManager.Instance.gameData.getSkinUse((int)SkinType.Bag) - 1;
         // Bag id 0 gives -1 here, so the accessory sprite is cleared; the other slots have no such
         // check.
         if (idBag >= 0)
@@ -61,7 +60,7 @@ public class ChangeClothes : MonoBehaviour
             SetAccessories(null);
         }
 
-        int idEarRing = GameManager.Instance.gameData.getSkinUse(4) - 1;
+        int idEarRing = GameManager.Instance.gameData.getSkinUse((int)SkinType.Earing) - 1;
         var spEarRings = GameManager.Instance.skinData.listEarRings[idEarRing].spSkin;
         SetEarRing(spEarRings[0]);
 

@@ -45,7 +45,7 @@ public class GameData : MonoBehaviour
     public int getStatusSkin(int skinType, int skinid)
     {
         //normal k thể mua
-        if (skinid == 1 && skinType != 3)
+        if (skinid == 1 && skinType != (int)SkinType.Bag)
         {
             return 1;
         }
@@ -59,8 +59,8 @@ public class GameData : MonoBehaviour
 
     public int getSkinUse(int skinType)
     {
-        // Type 3 defaults to skin 0 and every other type to skin 1.
-        return (skinType == 3) ? PlayerPrefs.GetInt("key_skin_use_" + skinType, 0) : PlayerPrefs.GetInt("key_skin_use_" + skinType, 1);
+        // Bag defaults to skin 0 and every other type to skin 1.
+        return (skinType == (int)SkinType.Bag) ? PlayerPrefs.GetInt("key_skin_use_" + skinType, 0) : PlayerPrefs.GetInt("key_skin_use_" + skinType, 1);
 
     }
 

@@ -136,35 +136,35 @@ public class PopupGiftSkin : SingletonPopup<PopupGiftSkin>
         int index = 0;
         if (typerandom >= (listshirt.Count + listHair.Count + listshoes.Count + listbags.Count))
         {
-            skinType = 4;
+            skinType = (int)SkinType.Earing;
             index = typerandom - listshirt.Count - listHair.Count - listshoes.Count - listbags.Count;
             listdataRan = listEar;
             txtTitle.text = "NEW EARING !!!";
         }
         else if (typerandom >= (listshirt.Count + listHair.Count + listshoes.Count))
         {
-            skinType = 3;
+            skinType = (int)SkinType.Bag;
             index = typerandom - listshirt.Count - listHair.Count - listshoes.Count;
             listdataRan = listbags;
             txtTitle.text = "NEW BAG !!!";
         }
         else if (typerandom >= (listshirt.Count + listHair.Count))
         {
-            skinType = 2;
+            skinType = (int)SkinType.Shoes;
             index = typerandom - listshirt.Count - listHair.Count;
             listdataRan = listshoes;
             txtTitle.text = "NEW SHOES !!!";
         }
         else if (typerandom >= (listshirt.Count))
         {
-            skinType = 1;
+            skinType = (int)SkinType.Hair;
             index = typerandom - listshirt.Count;
             listdataRan = listHair;
             txtTitle.text = "NEW HAIR !!!";
         }
         else 
         {
-            skinType = 0;
+            skinType = (int)SkinType.Shirt;
             index = typerandom;
             listdataRan = listshirt;
             txtTitle.text = "NEW SHIRT !!!";
@@ -178,27 +178,27 @@ public class PopupGiftSkin : SingletonPopup<PopupGiftSkin>
     }
     void changeSkinGirl()
     {
-        if (skinType == 0)
+        if (skinType == (int)SkinType.Shirt)
         {
             var spskin = GameManager.Instance.skinData.listShirts[skinId - 1].spSkin;
             girl.SetShirt(spskin[0], spskin[1], spskin[2]);
         }
-        else if (skinType == 1)
+        else if (skinType == (int)SkinType.Hair)
         {
             var spskin = GameManager.Instance.skinData.listHair[skinId - 1].spSkin;
             girl.SetHair(spskin[0], spskin[1]);
         }
-        else if (skinType == 2)
+        else if (skinType == (int)SkinType.Shoes)
         {
             var spskin = GameManager.Instance.skinData.listShoes[skinId - 1].spSkin;
             girl.SetShoes(spskin[0]);
         }
-        else if (skinType == 3)
+        else if (skinType == (int)SkinType.Bag)
         {
             var spskin = GameManager.Instance.skinData.listBags[skinId - 1].spSkin;
             girl.SetAccessories(spskin[0]);
         }
-        else if (skinType == 4)
+        else if (skinType == (int)SkinType.Earing)
         {
             var spskin = GameManager.Instance.skinData.listEarRings[skinId - 1].spSkin;
             girl.SetEarRing(spskin[0]);
